@@ -1,0 +1,111 @@
+namespace FractureHD.GamePlay.ErasureGraphics
+{
+    using FractureHD;
+    using Microsoft.Xna.Framework;
+    using Microsoft.Xna.Framework.Graphics;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// One expanding, fading hexagon played from precomputed frame tables; each frame's size and
+    /// alpha are indexed by the play head.
+    /// </summary>
+    internal class ErasureGraphicSingleHexagon
+    {
+        private static readonly Rectangle SourceRectange;
+        private static readonly Rectangle[] rectanglePlaylist;
+        private static readonly Color[] colorPlaylist;
+        private bool IsActive;
+        private int playHeadPosition;
+        private int centerX;
+        private int centerY;
+
+        /// <summary>
+        /// Builds the frame tables: alpha starts at 255 and drops by 8 per frame while it is at
+        /// least 8, giving 32 frames (255, 247, ... 7). Scale starts at 0.4 and grows 3% per frame,
+        /// so frame 0 is 96x84 and the last is about 2.5 times that.
+        /// </summary>
+        static ErasureGraphicSingleHexagon()
+        {
+            SourceRectange = new Rectangle(50, 0x180, 240, 0xd4);
+            int num = 0xff;
+            int num2 = 8;
+            int num3 = 8;
+            int num4 = 240;
+            int num5 = 0xd4;
+            float num6 = 0.4f;
+            float num7 = 1.03f;
+            List<Color> list = new List<Color>();
+            List<Rectangle> list2 = new List<Rectangle>();
+            while (num >= num2)
+            {
+                list.Add(new Color(0xff, 0xff, 0xff, num));
+                Rectangle item = new Rectangle();
+                // Offsets are negative half-sizes so the rectangle is centred on the point added
+                // at draw time.
+                item.X = -((int) ((num6 * num4) / 2f));
+                item.Y = -((int) ((num6 * num5) / 2f));
+                item.Width = (int) (num6 * num4);
+                item.Height = (int) (num6 * num5);
+                list2.Add(item);
+                num6 *= num7;
+                num -= num3;
+            }
+            colorPlaylist = list.ToArray();
+            rectanglePlaylist = list2.ToArray();
+        }
+
+        public void Update()
+        {
+            if (this.IsActive)
+            {
+                this.playHeadPosition++;
+                // Deactivates once the play head passes the end of either table, so Draw never
+                // indexes out of range while active.
+                if ((this.playHeadPosition >= colorPlaylist.Length) || (this.playHeadPosition >= rectanglePlaylist.Length))
+                {
+                    this.IsActive = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A negative playheadOffset delays the effect: Draw skips it until Update has advanced the
+        /// play head to zero.
+        /// </summary>
+        public void Activate(int CenterX, int CenterY, int playheadOffset)
+        {
+            this.IsActive = true;
+            this.playHeadPosition = playheadOffset;
+            this.centerX = CenterX;
+            this.centerY = CenterY;
+        }
+
+        public void Draw(SpriteBatch spritebatch)
+        {
+            if (this.IsActive && (this.playHeadPosition >= 0))
+            {
+                if (TextureLibrary.ErasureTexture != null)
+                {
+                    Rectangle destinationRectangle = new Rectangle(rectanglePlaylist[this.playHeadPosition].X + this.centerX, rectanglePlaylist[this.playHeadPosition].Y + this.centerY, rectanglePlaylist[this.playHeadPosition].Width, rectanglePlaylist[this.playHeadPosition].Height);
+                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, new Rectangle?(SourceRectange), colorPlaylist[this.playHeadPosition]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Unlike the other overload this does not check for a negative play head, so a delayed
+        /// activation would index out of range here.
+        /// </summary>
+        public void Draw(SpriteBatch spritebatch, FractureHD.Entities.Ordinal2d position)
+        {
+            if (this.IsActive)
+            {
+                if (TextureLibrary.ErasureTexture != null)
+                {
+                    Rectangle destinationRectangle = new Rectangle(rectanglePlaylist[this.playHeadPosition].X + position.X, rectanglePlaylist[this.playHeadPosition].Y + position.Y, rectanglePlaylist[this.playHeadPosition].Width, rectanglePlaylist[this.playHeadPosition].Height);
+                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, new Rectangle?(SourceRectange), colorPlaylist[this.playHeadPosition]);
+                }
+            }
+        }
+    }
+}

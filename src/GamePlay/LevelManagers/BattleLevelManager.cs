@@ -1,0 +1,17 @@
+using Microsoft.Xna.Framework;
+
+namespace FractureHD.GamePlay.LevelManagers
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    public class BattleLevelManager
+    {
+        public BattleLevelManager()
+        {
+        }
+
+    }
+ 
+
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace FractureHD.GamePlay.LevelManagers
+{
+    sealed public class SinglePlayerLevelManager : LevelManagerBase
+    {
+        public override float FallSpeed(int hexagonsCleared)
+        {
+            // Speed rises by 1 for every 60 hexagons cleared, so clearing 120 gives about 4.87.
+            return baseFallSpeed + (float)((float)hexagonsCleared / 60f);
+        }
+
+        public override int Level(int hexagonsCleared)
+        {
+            // The integer division already floors the result: 0-29 cleared is level 1, and 30-59
+            // is level 2.
+            return 1 + (int)Math.Floor((double)(hexagonsCleared / 30));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace FractureHD
+{
+    internal class PacketTestClass
+    {
+        public PacketTestClass()
+        {
+        }
+    }
+}
