@@ -15,7 +15,6 @@ using FractureHD.LED;
 using FractureHD.GamePlay.Modes;
 using FractureHD.TitleScreens;
 using FractureHD.GamePlay;
-using FractureHD.TitleScreens.PostLevelSeedScreens;
 using FractureHD.GamePlay.Modes.Battle;
 using FractureHD.GamePlay.ErasureGraphics;
 
@@ -47,8 +46,9 @@ namespace FractureHD
             this._graphics = new GraphicsDeviceManager(this);
             this.Content.RootDirectory = "Content";
 
-            // Multisampling is only a preference. The device may still be created without it.
-            _graphics.PreferMultiSampling = true;
+            // Multisampling stays off: where the display offers no multisampled visual (a virtual
+            // display, for one) asking for it leaves the device uncreated.
+            _graphics.PreferMultiSampling = false;
 
             _graphics.PreparingDeviceSettings += new EventHandler<PreparingDeviceSettingsEventArgs>(graphics_PreparingDeviceSettings);
         }

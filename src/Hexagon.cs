@@ -1,4 +1,4 @@
-namespace FractureHD
+namespace FractureHD.Entities
 {
     /// <summary>
     /// One board cell. Its grid position is fixed, while color, fall and deletion state change as

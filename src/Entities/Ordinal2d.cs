@@ -6,7 +6,6 @@ namespace FractureHD.Entities
 	using Microsoft.Xna.Framework;
 	using GamePlay;
 	using LED;
-	using MiscFramework;
 	using Avatars;
 
 	/// <summary>

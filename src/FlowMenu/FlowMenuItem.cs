@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using FlowMenuAction = FractureHD.FlowMenu.FlowMenu.FlowMenuAction;
 
 namespace FractureHD.FlowMenu
 {
@@ -172,8 +173,8 @@ namespace FractureHD.FlowMenu
             ShadowBottomLeft.Y = 0 - ShadowBottomLeft.Y;
             ShadowBottomRight.Y = 0 - ShadowBottomRight.Y;
 
-            Color topBrightness = new Color(brightness, brightness, brightness, 0xff);
-            Color shadowBrightness = new Color(this.shadowBrightness, this.shadowBrightness, this.shadowBrightness, 0xff);
+            Color topBrightness = new Color(brightness, brightness, brightness, (byte)0xff);
+            Color shadowBrightness = new Color(this.shadowBrightness, this.shadowBrightness, this.shadowBrightness, (byte)0xff);
             VertexTopLeft = new VertexPositionColorTexture(TopLeft, topBrightness, TextureTopLeft);
             VertexTopRight = new VertexPositionColorTexture(TopRight, topBrightness, TextureTopRight);
             VertexBottomLeft = new VertexPositionColorTexture(BottomLeft, topBrightness, TextureBottomLeft);

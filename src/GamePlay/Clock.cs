@@ -177,8 +177,8 @@ namespace FractureHD.GamePlay
             List<Color> tempList = new List<Color>();
             // Two 180-entry segments give one colour per degree: green to yellow, then yellow to
             // red.
-            Color[] arraySegment1 = BuildFadeColorArraySegment(180, new Color(0, 255, 0, alpha), new Color(255, 255, 0, alpha));
-            Color[] arraySegment2 = BuildFadeColorArraySegment(180, new Color(255, 255, 0, alpha), new Color(255, 0, 0, alpha));
+            Color[] arraySegment1 = BuildFadeColorArraySegment(180, new Color(0, 255, 0, (int)alpha), new Color(255, 255, 0, (int)alpha));
+            Color[] arraySegment2 = BuildFadeColorArraySegment(180, new Color(255, 255, 0, (int)alpha), new Color(255, 0, 0, (int)alpha));
             for (int x = 0; x < arraySegment1.Length; x++)
             {
                 tempList.Add(arraySegment1[x]);

@@ -41,7 +41,7 @@ namespace FractureHD.GamePlay
             {
                 // Alpha runs from 8.5 * 30 = 255 at frame 0 down to 8.5 at frame 29, so the colour
                 // is never fully transparent.
-                colorSequence[i] = new Color(255, 255, 255, (byte)(8.5 * (FramesToDisappear - i)));
+                colorSequence[i] = new Color(255, 255, 255, (int)(byte)(8.5 * (FramesToDisappear - i)));
             }
         }
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Media;
 using System;
 using System.Collections.Generic;
 using FractureHD.GamePlay.OnScreenPoints;
-using Hexagons;
 using FractureHD.Entities;
 
 namespace FractureHD.GamePlay
@@ -306,7 +305,7 @@ namespace FractureHD.GamePlay
             {
                 for (int y = 0; y < numberOfRows; y++)
                 {
-                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Clear && grid[x, y].IsUnderUserControl == false)
+                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Empty && grid[x, y].IsUnderUserControl == false)
                     {
                         // A piece marked for deletion counts as deleted whatever its colour, so it
                         // does not count as a remaining colour.
@@ -438,7 +437,7 @@ namespace FractureHD.GamePlay
                 {
 
                     //If A Block Exists, is not clear and has come to rest
-                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Clear && grid[x, y].IsAtRest == true && grid[x, y].IsFrozenInPlace == false)
+                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Empty && grid[x, y].IsAtRest == true && grid[x, y].IsFrozenInPlace == false)
                     {
 
                         //PositiveDiagnalCheck
@@ -702,7 +701,7 @@ namespace FractureHD.GamePlay
             {
                 for (int y = 0; y < numberOfRows; y++)
                 {
-                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Clear)
+                    if (grid[x, y] != null && grid[x, y].Color != Hexagon.Colors.Empty)
                     {
                         switch (grid[x, y].Color)
                         {

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using FractureHD.GamePlay.OnScreenPoints;
-using Hexagons;
 
 namespace FractureHD.GamePlay
 {
@@ -16,6 +15,20 @@ namespace FractureHD.GamePlay
             // ScoreManager is created here, after the base constructor. It is not available before
             // the base constructor returns.
             this.ScoreManager = new ScoreManager(true);
+        }
+
+        /// <summary> The grid, score and game over arrive from the network; only the display moves on here. </summary>
+        public override void Update()
+        {
+            ScoreManager.Update();
+            PointsDisplayManager.Update();
+            background.Update();
+            CheckForGameOverStatus();
+        }
+
+        /// <summary> The remote player's game over comes from the GameOverUpdater, not from this grid. </summary>
+        protected override void CheckForGameOverStatus()
+        {
         }
     }
 }

@@ -1,3 +1,4 @@
+using FractureHD.Entities;
 using System;
 
 namespace FractureHD.GamePlay

@@ -34,7 +34,7 @@ namespace FractureHD.GamePlay
             // stay compatible.
             while (alpha >= alphaMin)
             {
-                colors.Add(new Color(255, 255, 255, alpha));
+                colors.Add(new Color(255, 255, 255, (int)alpha));
                 Rectangle r = new Rectangle();
                 // The rectangle is centred on the origin, so Draw only adds the position.
                 r.X = -(int)(scale * Width / 2f);

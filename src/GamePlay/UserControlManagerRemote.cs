@@ -1,3 +1,4 @@
+using FractureHD.Entities;
 using FractureHD.GamePlay.Modes.Battle;
 
 namespace FractureHD.GamePlay
@@ -8,7 +9,6 @@ namespace FractureHD.GamePlay
     using global::System.Text;
     using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Net;
-    using MiscFramework;
     using LED;
 
     /// <summary>

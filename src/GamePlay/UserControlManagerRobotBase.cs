@@ -1,3 +1,4 @@
+using FractureHD.Entities;
 using System;
 using System.Threading;
 using Microsoft.Xna.Framework;

@@ -34,7 +34,7 @@ namespace FractureHD.HighScores
         /// <summary>
         /// Passing no new score only shows the table, and nothing is saved.
         /// </summary>
-        public HighScoreScreen(GameSystem gameSystem, IGameScreen nextGameScreen, PlayerIndex[] players) : this(gameSystem, nextGameScreen, players, null, null)
+        public HighScoreScreen(GameSystem gameSystem, IGameScreen nextGameScreen, params PlayerIndex[] players) : this(gameSystem, nextGameScreen, players, null, null)
         {
         }
 

@@ -9,7 +9,7 @@ namespace FractureHD.Instructions
     /// </summary>
     public class InstructionScreen : InstructionsBase
     {
-        public InstructionScreen(GameSystem gameSystem, IGameScreen nextScreen, PlayerIndex[] players)
+        public InstructionScreen(GameSystem gameSystem, IGameScreen nextScreen, params PlayerIndex[] players)
             : base(gameSystem, nextScreen, players)
         {
         }

@@ -52,7 +52,7 @@ namespace FractureHD.GamePlay.ErasureGraphics
 
             while (Alpha >= AlphaMin)
             {
-                colorList.Add(new Color(255, 255, 255, Alpha));
+                colorList.Add(new Color(255, 255, 255, (int)Alpha));
 
                 var offsetRectangle = new Rectangle
                     {

@@ -6,7 +6,6 @@ namespace FractureHD.GamePlay.ErasureGraphics
     using global::System.Collections.Generic;
     using global::System.Linq;
     using global::System.Text;
-    using MiscFramework;
     using Microsoft.Xna.Framework;
 
 

@@ -7,9 +7,6 @@ using FractureHD.GamePlay;
 using Microsoft.Xna.Framework.GamerServices;
 using FractureHD.BoolFonts;
 
-using FractureHD.GamePlay.Push;
-using FractureHD.GamePlay.Extreme;
-using FractureHD.GamePlay.Velocity;
 using FractureHD.HighScores;
 using FractureHD.GamePlay.PlayerSelection;
 using FractureHD.Common;

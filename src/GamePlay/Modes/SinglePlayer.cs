@@ -8,7 +8,6 @@ namespace FractureHD.GamePlay.Modes
     using global::System.Text;
     using LED;
     using Microsoft.Xna.Framework.Graphics;
-    using MiscFramework;
     using Microsoft.Xna.Framework;
     using FractureHD.GamePlay.PlayerSelection;
     using FractureHD.HighScores;

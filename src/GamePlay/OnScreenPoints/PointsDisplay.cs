@@ -55,7 +55,7 @@ namespace FractureHD.GamePlay.OnScreenPoints
             // from 25% of 200 pixels.
             for (byte alpha = StartingAlpha; alpha >= LastAlpha; alpha -= AlphaDecrement, scaleInPercent *= ScaleIncrement)
             {
-                tempColors.Add(new Color(255, 255, 255, alpha));
+                tempColors.Add(new Color(255, 255, 255, (int)alpha));
                 Rectangle rect;
                 // The rectangle is centred on the origin, so adding Origin later centres the
                 // pop-up on it.

@@ -12,7 +12,6 @@ namespace FractureHD.GamePlay.PlayerSelection
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
     using Microsoft.Xna.Framework.Media;
-    using MiscFramework;
     using FractureHD.HighScores;
 
     /// <summary>
@@ -33,10 +32,10 @@ namespace FractureHD.GamePlay.PlayerSelection
             playerSelectionModule = new PlayerSelectionModule
                         (
                             gameSystem: gameSystem,
-                            x: PlayerSelectionModuleX,
-                            y: PlayerSelectionModuleY,
+                            OnScreenPositionX: PlayerSelectionModuleX,
+                            OnScreenPositionY: PlayerSelectionModuleY,
                             playerIndex: playerIndex,
-                            allowRemoveAvatar: false
+                            canBeRobot: false
                         );
             SetupSelectionModules();
         }
@@ -48,11 +47,11 @@ namespace FractureHD.GamePlay.PlayerSelection
             playerSelectionModule = new PlayerSelectionModule
                         (
                             gameSystem: gameSystem,
-                            x: PlayerSelectionModuleX,
-                            y: PlayerSelectionModuleY,
+                            OnScreenPositionX: PlayerSelectionModuleX,
+                            OnScreenPositionY: PlayerSelectionModuleY,
                             playerIndex: playerIndex,
-                            avatarDescription: avatarDescription,
-                            allowRemoveAvatar: false
+                            avatar: avatarDescription,
+                            canBeRobot: false
                         );
             SetupSelectionModules();
 

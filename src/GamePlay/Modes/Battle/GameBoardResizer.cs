@@ -8,7 +8,6 @@ namespace FractureHD.GamePlay.Modes.Battle
     using Microsoft.Xna.Framework;
     using GamePlay;
     using LED;
-    using MiscFramework;
 
     /// <summary>
     /// Balances two battle boards: every ten seconds the side that cleared more pieces gets a
@@ -47,7 +46,7 @@ namespace FractureHD.GamePlay.Modes.Battle
         private float _xOffsetPrevious;
         private float _xOffsetTarget;
 
-        public GameBoardResizer(GameSystem gameSystem, GameBoardBase left, GameBoardBase right, NetworkSessionManager networkSessionManager)
+        public GameBoardResizer(GameSystem gameSystem, GameBoardBase left, GameBoardBase right, NetworkSessionManager networkSessionManager = null)
         {
             _clockDisplay = new Clock(gameSystem);
 

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using FractureHD;
+using Microsoft.Xna.Framework;
+
+
+namespace FractureHD.Tests
+{
+    /// <summary>
+    /// Test helper: runs the real GameSystem on a thread of its own, frame by frame, with four of
+    /// SDL's virtual game pads plugged in, as the player's pads would be.
+    /// </summary>
+    public sealed class GameDriver
+    {
+        public const int A = 0, B = 1, Back = 4, Start = 6, Up = 11, Down = 12, Left = 13, Right = 14;
+
+        const string Sdl = "libSDL2-2.0.so.0";
+        [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int index);
+        [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(Sdl)] static extern void SDL_JoystickUpdate();
+
+        static readonly Lazy<GameDriver> instance = new Lazy<GameDriver>(() => new GameDriver());
+        public static GameDriver Instance { get { return instance.Value; } }
+
+        public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "FractureHD.Tests." + Environment.ProcessId);
+
+        readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        readonly IntPtr[] pads = new IntPtr[4];
+        readonly Thread thread;
+        public GameSystem Game { get; private set; }
+
+        GameDriver()
+        {
+            Environment.SetEnvironmentVariable("FRACTUREHD_SAVE_DIR", SaveFolder);
+            thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
+            thread.IsBackground = true;
+            thread.Start();
+            Do(() =>
+            {
+                Game = new GameSystem();
+                for (int i = 0; i < pads.Length; i++)
+                    pads[i] = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+            });
+        }
+
+        /// <summary> Runs the action on the game's thread and waits for it. </summary>
+        public void Do(Action action)
+        {
+            if (Thread.CurrentThread == thread)
+            {
+                action();
+                return;
+            }
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception e) { error = e; }
+                    done.Set();
+                });
+                done.Wait();
+            }
+            if (error != null)
+                throw new Exception("Game thread failed", error);
+        }
+
+        public T Get<T>(Func<T> read)
+        {
+            T value = default(T);
+            Do(() => value = read());
+            return value;
+        }
+
+        public void Frames(int count)
+        {
+            Do(() =>
+            {
+                for (int i = 0; i < count; i++)
+                {
+                    SDL_JoystickUpdate();
+                    Game.RunOneFrame();
+                }
+            });
+        }
+
+        /// <summary> Steps frames until the condition holds; false if it never does. </summary>
+        public bool RunUntil(Func<bool> condition, int maxFrames = 1200)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (Get(condition))
+                    return true;
+                Frames(1);
+            }
+            return Get(condition);
+        }
+
+        public void Hold(int pad, int button, bool down)
+        {
+            Do(() => SDL_JoystickSetVirtualButton(pads[pad], button, (byte)(down ? 1 : 0)));
+        }
+
+        /// <summary> Presses and releases a button, a few frames each way. </summary>
+        public void Press(int pad, int button)
+        {
+            Hold(pad, button, true);
+            Frames(3);
+            Hold(pad, button, false);
+            Frames(3);
+        }
+
+        public List<IGameScreen> Screens
+        {
+            get
+            {
+                return Get(() => new List<IGameScreen>((List<IGameScreen>)typeof(GameScreenManager)
+                    .GetField("gameScreens", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(Game.GameScreenManagerInstance)));
+            }
+        }
+
+        public IGameScreen Top
+        {
+            get
+            {
+                List<IGameScreen> screens = Screens;
+                return screens.Count == 0 ? null : screens[screens.Count - 1];
+            }
+        }
+
+        public static object Field(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (field != null)
+                    return field.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+    }
+}
