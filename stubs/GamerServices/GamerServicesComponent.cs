@@ -1,5 +1,7 @@
-// Stand-in for the Xbox gamer services component: each update closes the stand-in guide, which has
-// nothing to show.
+// Stand-in for the Xbox gamer services component: it closes a guide pane of the stand-in once the
+// pane's time is up, as nothing can be done on it.
+using System;
+
 namespace Microsoft.Xna.Framework.GamerServices
 {
     public class GamerServicesComponent : GameComponent
@@ -11,7 +13,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public override void Update(GameTime gameTime)
         {
-            Guide.IsVisible = false;
+            if (Guide.IsVisible && DateTime.UtcNow - Guide.ShownAt >= Guide.PaneTime)
+                Guide.IsVisible = false;
             base.Update(gameTime);
         }
     }

@@ -25,6 +25,9 @@ namespace FractureHD.Tests
         [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
         [DllImport(Sdl)] static extern void SDL_JoystickUpdate();
 
+        static readonly MethodInfo RunQueuedGraphicsWork = typeof(Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+
         static readonly Lazy<GameDriver> instance = new Lazy<GameDriver>(() => new GameDriver());
         public static GameDriver Instance { get { return instance.Value; } }
 
@@ -34,6 +37,9 @@ namespace FractureHD.Tests
         readonly IntPtr[] pads = new IntPtr[4];
         readonly Thread thread;
         public GameSystem Game { get; private set; }
+
+        /// <summary> Each type of screen that came to the top, in order. </summary>
+        public readonly List<Type> TopScreens = new List<Type>();
 
         GameDriver()
         {
@@ -87,6 +93,12 @@ namespace FractureHD.Tests
                 {
                     SDL_JoystickUpdate();
                     Game.RunOneFrame();
+                    // As the platform's own loop does after each frame: runs the graphics work
+                    // that other threads (the texture loader) queue for this one.
+                    RunQueuedGraphicsWork.Invoke(null, null);
+                    IGameScreen top = Top;
+                    if (top != null && (TopScreens.Count == 0 || TopScreens[TopScreens.Count - 1] != top.GetType()))
+                        TopScreens.Add(top.GetType());
                 }
             });
         }
@@ -115,6 +127,47 @@ namespace FractureHD.Tests
             Frames(3);
             Hold(pad, button, false);
             Frames(3);
+        }
+
+        /// <summary>
+        /// Steps through the titles to the shown flow menu, with no screen over it and the menu's
+        /// input delay run out, and selects its first item.
+        /// </summary>
+        public FlowMenu.FlowMenu AtMenu()
+        {
+            if (!RunUntil(() => Game.flowMenu != null && Screens.Count == 0 && !(bool)Field(Game.flowMenu, "isMenuHidden"), 3000))
+                throw new InvalidOperationException("The game did not come back to the flow menu.");
+            Frames(25);
+            Do(() => Game.flowMenu.SetToSinglePlayerSelection());
+            Frames(20);
+            return Game.flowMenu;
+        }
+
+        /// <summary> Moves the menu right to the item and chooses it with A on the first pad. </summary>
+        public void Choose(int menuItem)
+        {
+            AtMenu();
+            for (int i = 0; i < menuItem; i++)
+            {
+                Press(0, Right);
+                Frames(16);
+            }
+            Press(0, A);
+        }
+
+        /// <summary> Whether the game asked to end since the last call; the request is then cleared. </summary>
+        public bool TakeExitRequest()
+        {
+            return Get(() =>
+            {
+                FieldInfo shouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.NonPublic | BindingFlags.Instance);
+                object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+                FieldInfo exiting = platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance);
+                bool requested = (bool)shouldExit.GetValue(Game) || (int)exiting.GetValue(platform) > 0;
+                shouldExit.SetValue(Game, false);
+                exiting.SetValue(platform, 0);
+                return requested;
+            });
         }
 
         public List<IGameScreen> Screens
