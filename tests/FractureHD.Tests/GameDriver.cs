@@ -50,6 +50,8 @@ namespace FractureHD.Tests
             Do(() =>
             {
                 Game = new GameSystem();
+                // Frames run back to back: the game counts frames, not the clock.
+                Game.IsFixedTimeStep = false;
                 for (int i = 0; i < pads.Length; i++)
                     pads[i] = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
             });
