@@ -138,7 +138,7 @@ namespace FractureHD.Tests
         public FlowMenu.FlowMenu AtMenu()
         {
             if (!RunUntil(() => Game.flowMenu != null && Screens.Count == 0 && !(bool)Field(Game.flowMenu, "isMenuHidden"), 3000))
-                throw new InvalidOperationException("The game did not come back to the flow menu.");
+                throw new InvalidOperationException("The game did not come back to the flow menu: " + string.Join(", ", Screens));
             Frames(25);
             Do(() => Game.flowMenu.SetToSinglePlayerSelection());
             Frames(20);
