@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
 """Writes the placeholder XACT banks the game opens at run time: AudioProject.xgs, Sound Bank.xsb
-and five wave banks. Every cue the code plays is a simple sound over a short silent 16-bit wave,
+and five wave banks. Every cue the code plays is a sound over a short silent 16-bit wave (the songs loop),
 and Volume and LevelProgress are declared as public cue-instance variables. The layout is the one
 MonoGame's AudioEngine, SoundBank and WaveBank read. Run it from this folder."""
 import struct
@@ -62,6 +62,18 @@ def settings():
     return header + cats + variables + cat_names + var_names
 
 
+def sound(cue, bank, track, clip_offset):
+    """A simple sound plays its wave once; a music sound is one clip whose wave loops for ever."""
+    category = CATEGORIES.index("Music" if cue in MUSIC else "Default")
+    if cue not in MUSIC:
+        return struct.pack("<BHBhBHHB", 0, category, UNITY_VOLUME, 0, 0, 0, track, bank), b""
+    record = struct.pack("<BHBhBHB", 0x01, category, UNITY_VOLUME, 0, 0, 0, 1)
+    record += struct.pack("<BIHH", UNITY_VOLUME, clip_offset, 0, 0)
+    # one play-wave event (id 1) at time 0, loop count 255 = for ever
+    clip = struct.pack("<BIHBBHBBHH", 1, 1, 0, 0, 0, track, bank, 255, 0, 0)
+    return record, clip
+
+
 def sound_bank():
     cues = [(cue, bank, track) for bank, (_, _, waves) in enumerate(BANKS) for track, (cue, _) in enumerate(waves)]
     header_size = 4 + 2 + 2 + 2 + 4 + 4 + 1 + 2 + 2 + 2 + 2 + 1 + 2 + 2 + 2 + 10 * 4
@@ -71,15 +83,17 @@ def sound_bank():
     cue_names_offset = bank_names_offset + len(bank_names)
     simple_offset = cue_names_offset + len(cue_names)
     sounds_offset = simple_offset + 5 * len(cues)
-    simple, sounds = b"", b""
-    for index, (cue, bank, track) in enumerate(cues):
-        simple += struct.pack("<BI", 0, sounds_offset + 12 * index)
-        category = CATEGORIES.index("Music" if cue in MUSIC else "Default")
-        sounds += struct.pack("<BHBhBHHB", 0, category, UNITY_VOLUME, 0, 0, 0, track, bank)
+    sounds_size = sum(len(sound(cue, bank, track, 0)[0]) for cue, bank, track in cues)
+    simple, sounds, clips = b"", b"", b""
+    for cue, bank, track in cues:
+        simple += struct.pack("<BI", 0, sounds_offset + len(sounds))
+        record, clip = sound(cue, bank, track, sounds_offset + sounds_size + len(clips))
+        sounds += record
+        clips += clip
     header = struct.pack("<IHHHIIB", 0x4B424453, 0, 43, 0, 0, 0, 1)
     header += struct.pack("<HHHHBHHH", len(cues), 0, 0, len(cues), len(BANKS), len(cues), len(cue_names), 0)
     header += struct.pack("<IIIIIIIIII", simple_offset, 0, cue_names_offset, 0, 0, 0, bank_names_offset, 0, 0, sounds_offset)
-    return header + bank_names + cue_names + simple + sounds
+    return header + bank_names + cue_names + simple + sounds + clips
 
 
 if __name__ == "__main__":
