@@ -46,8 +46,28 @@ namespace FractureHD.BoolFonts
             return null;
         }
 
+        /// <summary>
+        /// The letters of the messages the game shows ("Level Up!", "All Clear!"), seven lights
+        /// high; '#' is lit.
+        /// </summary>
         private void LoadData()
         {
+            letters = new Dictionary<string, LEDLetter>();
+            AddLetter("A", ".###.", "#...#", "#...#", "#####", "#...#", "#...#", "#...#");
+            AddLetter("C", ".####", "#....", "#....", "#....", "#....", "#....", ".####");
+            AddLetter("E", "#####", "#....", "#....", "####.", "#....", "#....", "#####");
+            AddLetter("L", "#....", "#....", "#....", "#....", "#....", "#....", "#####");
+            AddLetter("P", "####.", "#...#", "#...#", "####.", "#....", "#....", "#....");
+            AddLetter("R", "####.", "#...#", "#...#", "####.", "#.#..", "#..#.", "#...#");
+            AddLetter("U", "#...#", "#...#", "#...#", "#...#", "#...#", "#...#", ".###.");
+            AddLetter("V", "#...#", "#...#", "#...#", "#...#", "#...#", ".#.#.", "..#..");
+            AddLetter("!", "#", "#", "#", "#", "#", ".", "#");
+            AddLetter(" ", "...", "...", "...", "...", "...", "...", "...");
+        }
+
+        private void AddLetter(string letter, params string[] rows)
+        {
+            letters.Add(letter, new LEDLetter(letter, rows));
         }
     }
 }
