@@ -90,13 +90,13 @@ namespace FractureHD.HighScores
             {
                 // The new score is added and saved before the list is read, so it appears in the
                 // table and can be highlighted.
-                manager.HighScoreCollection.SinglePlayerScores.Add(_singlePlayerHighScore);
+                manager.HighScoreCollection.AddSinglePlayerHighScore(_singlePlayerHighScore);
                 highScore = _singlePlayerHighScore; 
                 manager.SaveHighScoresAsync();
             }
             if (_cooperativeHighScore != null)
             {
-                manager.HighScoreCollection.CooperativeScores.Add(_cooperativeHighScore);
+                manager.HighScoreCollection.AddCooperativeScore(_cooperativeHighScore);
                 highScore = _cooperativeHighScore;
                 manager.SaveHighScoresAsync();
             }

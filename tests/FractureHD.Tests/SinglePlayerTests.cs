@@ -30,6 +30,12 @@ namespace FractureHD.Tests
         public void APlayedGameEndsOnTheSelectionScreenWithItsScoreSaved()
         {
             string saved = Path.Combine(GameDriver.SaveFolder, "FractureHD", "highScores.file");
+            HighScoreCollection scores = game.Get(() => new HighScoreManager(game.Game).HighScoreCollection);
+            game.Do(() =>
+            {
+                for (int i = 0; i < 100; i++)
+                    scores.SinglePlayerScores.Add(new SinglePlayerHighScore { GamerTag = "Guest" });
+            });
             SinglePlayer singlePlayer = StartSinglePlayer();
             var board = (GameBoard)GameDriver.Field(singlePlayer, "gameBoard");
 
@@ -51,6 +57,8 @@ namespace FractureHD.Tests
                 game.Press(0, GameDriver.Down);
             Assert.True(game.RunUntil(() => game.Top is SinglePlayerSelectionScreen, 10));
             Assert.NotNull(GameDriver.Field(game.Top, "HighScoreDisplayModule"));
+            // The new score joins the table, which keeps the best 99.
+            Assert.Equal(99, game.Get(() => scores.SinglePlayerScores.Count));
             Assert.True(game.RunUntil(() => File.Exists(saved), 300));
             game.Frames(10);
             Assert.Contains("<GamerTag>Guest</GamerTag>", File.ReadAllText(saved));

@@ -58,7 +58,7 @@ namespace FractureHD.GamePlay.PlayerSelection
             HighScoreManager localHighScoreManager = new HighScoreManager(gameSystem);
             // The new score is added to the loaded collection before GetAll, so it appears in the
             // sorted list that is displayed.
-            localHighScoreManager.HighScoreCollection.SinglePlayerScores.Add(highScore);
+            localHighScoreManager.HighScoreCollection.AddSinglePlayerHighScore(highScore);
             List<IHighScore> highScores = localHighScoreManager.GetAll();
             int highScoreLineForDisplay = 0;
             for (int i = 0; i < highScores.Count; i++)
