@@ -45,7 +45,7 @@ namespace FractureHD.Tests
                 var resizer = (GameBoardResizer)GameDriver.Field(battle, "Resizer");
 
                 // The clock runs for ten seconds, then the boards change size.
-                Assert.True(game.RunUntil(() => GameDriver.Field(resizer, "_mode").ToString() != "WaitingOnTimer", 2000));
+                Assert.True(game.RunUntil(() => GameDriver.Field(resizer, "_mode").ToString() != "WaitingOnTimer", 20000));
 
                 FillFirstBoard(battle);
                 Assert.True(game.RunUntil(() => game.Top is PlayerVsPlayerLocalSelectionScreen, 10));

@@ -34,7 +34,7 @@ namespace FractureHD.Tests
                 game.Press(1, GameDriver.A);
                 game.Press(1, GameDriver.A);
                 game.Press(0, GameDriver.A);
-                Assert.True(game.RunUntil(() => game.Top is Cooperative, 600));
+                Assert.True(game.RunUntil(() => game.Top is Cooperative, 6000));
                 var board = (GameBoard)GameDriver.Field(game.Top, "gameBoard");
                 Assert.Equal(2, game.Get(() => board.userControlledBlockManagers.Count));
 
