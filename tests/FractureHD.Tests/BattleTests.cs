@@ -1,4 +1,3 @@
-using System.Reflection;
 using FractureHD.GamePlay;
 using FractureHD.GamePlay.GameResult;
 using FractureHD.GamePlay.Modes.Battle;
@@ -12,21 +11,10 @@ namespace FractureHD.Tests
     {
         readonly GameDriver game = GameDriver.Instance;
 
-        void ChooseInFullVersion(int menuItem)
-        {
-            Guide.SimulateTrialMode = false;
-            game.AtMenu();
-            typeof(FlowMenu.FlowMenu).GetField("HasShownInstructions", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(game.Game.flowMenu, true);
-            game.Choose(menuItem);
-        }
-
         /// <summary> The first pad drops every piece at once until its board is full. </summary>
         void FillFirstBoard(BattleBase battle)
         {
-            var board = (GameBoard)GameDriver.Field(battle, "GameBoardOne");
-            for (int i = 0; i < 200 && game.Get(() => board.IsActive); i++)
-                game.Press(0, GameDriver.Down);
+            game.DropUntilFull((GameBoard)GameDriver.Field(battle, "GameBoardOne"), 0);
         }
 
         [Fact]
@@ -34,7 +22,7 @@ namespace FractureHD.Tests
         {
             try
             {
-                ChooseInFullVersion(2);
+                game.ChooseInFullVersion(2, true);
                 Assert.IsType<PlayerVsPlayerLocalSelectionScreen>(game.Top);
                 game.Frames(5);
                 game.Press(1, GameDriver.A);
@@ -75,7 +63,7 @@ namespace FractureHD.Tests
         {
             try
             {
-                ChooseInFullVersion(3);
+                game.ChooseInFullVersion(3, true);
                 Assert.IsType<PlayerVsXBoxSelectionScreen>(game.Top);
                 var robotModule = GameDriver.Field(game.Top, "robotModule");
                 game.Frames(5);

@@ -16,13 +16,9 @@ namespace FractureHD.Tests
         [Fact]
         public void TwoPadsPlayOneBoardAndTheTeamScoreIsShownAndKept()
         {
-            Guide.SimulateTrialMode = false;
             try
             {
-                game.AtMenu();
-                typeof(FlowMenu.FlowMenu).GetField("HasShownInstructions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(game.Game.flowMenu, false);
-                game.Choose(1);
+                game.ChooseInFullVersion(1, false);
                 Assert.IsType<InstructionScreen>(game.Top);
                 game.Frames(40);
                 game.Press(0, GameDriver.A);
@@ -38,11 +34,7 @@ namespace FractureHD.Tests
                 var board = (GameBoard)GameDriver.Field(game.Top, "gameBoard");
                 Assert.Equal(2, game.Get(() => board.userControlledBlockManagers.Count));
 
-                for (int i = 0; i < 300 && game.Get(() => board.IsActive); i++)
-                {
-                    game.Press(0, GameDriver.Down);
-                    game.Press(1, GameDriver.Down);
-                }
+                game.DropUntilFull(board, 0, 1);
                 Assert.True(game.RunUntil(() => game.Top is HighScoreScreen, 10));
                 var score = (CooperativeHighScore)GameDriver.Field(game.Top, "_cooperativeHighScore");
                 Assert.Equal(new List<string> { "Guest", "Guest" }, score.GamerTags);

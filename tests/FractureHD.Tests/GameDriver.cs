@@ -157,6 +157,27 @@ namespace FractureHD.Tests
             Press(0, A);
         }
 
+        /// <summary>
+        /// Turns the purchase stand-in to "bought", with the menu's one-time instructions marked
+        /// shown or not, and chooses the menu item. The caller turns the trial back on.
+        /// </summary>
+        public void ChooseInFullVersion(int menuItem, bool instructionsShown)
+        {
+            Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
+            AtMenu();
+            typeof(FlowMenu.FlowMenu).GetField("HasShownInstructions", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(Game.flowMenu, instructionsShown);
+            Choose(menuItem);
+        }
+
+        /// <summary> The pads drop every piece at once until the board is full. </summary>
+        public void DropUntilFull(GamePlay.GameBoardBase board, params int[] pads)
+        {
+            for (int i = 0; i < 300 && Get(() => board.IsActive); i++)
+                foreach (int pad in pads)
+                    Press(pad, Down);
+        }
+
         /// <summary> Whether the game asked to end since the last call; the request is then cleared. </summary>
         public bool TakeExitRequest()
         {

@@ -53,8 +53,7 @@ namespace FractureHD.Tests
             game.Hold(0, GameDriver.B, false);
 
             // Dropping every piece at once fills the board.
-            for (int i = 0; i < 200 && game.Get(() => board.IsActive); i++)
-                game.Press(0, GameDriver.Down);
+            game.DropUntilFull(board, 0);
             Assert.True(game.RunUntil(() => game.Top is SinglePlayerSelectionScreen, 10));
             Assert.NotNull(GameDriver.Field(game.Top, "HighScoreDisplayModule"));
             // The new score joins the table, which keeps the best 99.
