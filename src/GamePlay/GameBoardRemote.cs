@@ -23,7 +23,6 @@ namespace FractureHD.GamePlay
             ScoreManager.Update();
             PointsDisplayManager.Update();
             background.Update();
-            CheckForGameOverStatus();
         }
 
         /// <summary> The remote player's game over comes from the GameOverUpdater, not from this grid. </summary>

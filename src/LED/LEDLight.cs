@@ -10,8 +10,6 @@ namespace FractureHD.LED
     public class LEDLight
     {
         readonly Vector3 leftTop, rightTop, leftBottom, rightBottom;
-        public int Column { get; private set; }
-        public int Row { get; private set; }
 
         LEDMicroPattern microPattern;
         int playhead;
@@ -24,14 +22,16 @@ namespace FractureHD.LED
         /// </summary>
         public bool DisplayWhiteForText { get; set; }
 
+        /// <summary>
+        /// The column and row of the light in the grid come with its corners; its colour does not
+        /// depend on them.
+        /// </summary>
         public LEDLight(Vector3 leftTop, Vector3 rightTop, Vector3 leftBottom, Vector3 rightBottom, int column, int row)
         {
             this.leftTop = leftTop;
             this.rightTop = rightTop;
             this.leftBottom = leftBottom;
             this.rightBottom = rightBottom;
-            Column = column;
-            Row = row;
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace FractureHD.LED
             rightTexturePos = right;
         }
 
-        public Color CurrentColor
+        private Color CurrentColor
         {
             get
             {
