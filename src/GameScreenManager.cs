@@ -67,7 +67,8 @@ namespace FractureHD
             #region Determine lowest visible screen layer.
             // Scans from the top down and stops at the first opaque screen; everything below it is
             // hidden. If every screen is transparent, the i == 0 test makes the bottom screen the
-            // lowest visible one.
+            // lowest visible one, and with no screens left it is 0.
+            lowestVisibleIGameScreenIndex = 0;
             for(int i = gameScreens.Count - 1; i >= 0; i--)
             {
                 if (gameScreens[i].IsTransparent == false 

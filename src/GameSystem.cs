@@ -214,11 +214,10 @@ namespace FractureHD
             {
                 foreach (EffectPass pass in LEDEffect.CurrentTechnique.Passes)
                 {
+                    // The texture is set before pass.Apply(), so the pass draws with it.
+                    LEDEffect.Texture = TextureLibrary.LEDTexture;
                     pass.Apply();
 
-                    // The texture is set after pass.Apply(), so the first pass of the first frame
-                    // may still sample the previous texture.
-                    LEDEffect.Texture = TextureLibrary.LEDTexture;
                     LEDDisplaySystem.RenderShape(GraphicsDevice);
                 }
             }

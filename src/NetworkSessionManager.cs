@@ -41,7 +41,10 @@ namespace FractureHD
 
         void NetworkSession_InviteAccepted(object sender, InviteAcceptedEventArgs e)
         {
-            // Joins the session for the gamer who accepted the invite.
+            // Leaves any current session, then joins the session for the gamer who accepted the
+            // invite.
+            if (NetworkSession != null)
+                NetworkSession.Dispose();
             NetworkSession = NetworkSession.JoinInvited(new[] { e.Gamer });
         }
     }

@@ -140,23 +140,23 @@ namespace FractureHD
         /// </summary>
         private void SetPreviousStates()
         {
-            // Overwrites the previous state of listed pads with a fresh read, so an edge counts
-            // only if the state changed between this read and the next frame's read.
+            // Overwrites the previous and current state of listed pads with a fresh read, so an
+            // edge counts only if the state changed between this read and the next frame's read.
             foreach (PlayerIndex player in players)
             {
                 switch (player)
                 {
                     case PlayerIndex.One:
-                        previousStatePlayerOne = GamePad.GetState(PlayerIndex.One);
+                        previousStatePlayerOne = currentStatePlayerOne = GamePad.GetState(PlayerIndex.One);
                         break;
                     case PlayerIndex.Two:
-                        previousStatePlayerTwo = GamePad.GetState(PlayerIndex.Two);
+                        previousStatePlayerTwo = currentStatePlayerTwo = GamePad.GetState(PlayerIndex.Two);
                         break;
                     case PlayerIndex.Three:
-                        previousStatePlayerThree = GamePad.GetState(PlayerIndex.Three);
+                        previousStatePlayerThree = currentStatePlayerThree = GamePad.GetState(PlayerIndex.Three);
                         break;
                     case PlayerIndex.Four:
-                        previousStatePlayerFour = GamePad.GetState(PlayerIndex.Four);
+                        previousStatePlayerFour = currentStatePlayerFour = GamePad.GetState(PlayerIndex.Four);
                         break;
 
                 }
@@ -171,6 +171,8 @@ namespace FractureHD
         {
             //we always save the previous menu index. This is just a precaution
             this.previousMenuIndex = menuIndex;
+            // A press lasts one frame.
+            ResetButtonStates();
             // Rotated before the new read so the previous and current states stay one frame apart.
             previousStatePlayerOne = currentStatePlayerOne;
             previousStatePlayerTwo = currentStatePlayerTwo;
@@ -248,8 +250,7 @@ namespace FractureHD
 
                 
             }
-            // Called after edge detection, so it sets the baseline for the next frame and replaces
-            // the rotation done above.
+            // Called after edge detection, so it sets the baseline for the next frame.
             SetPreviousStates();
             // Wraps only once per frame, after all players' moves are added up.
             EnsureCorrectIndex();

@@ -78,6 +78,8 @@ namespace FractureHD
             if (StorageContainer != null)
             {
                 StorageContainer.Dispose();
+                // A later wrapper that cannot open the container must not hand out this one.
+                StorageContainer = null;
             }
             StorageContainerWrapperAutoResetEvent.Set();
         }

@@ -107,7 +107,9 @@ namespace FractureHD.Audio
                 return;
 
             // Play returns early only when already Playing. Calling it while Stopping cancels the
-            // fade and gets a fresh cue.
+            // fade, stops the fading cue and gets a fresh one.
+            if (mode == Mode.Stopping)
+                cue.Stop(AudioStopOptions.Immediate);
             FadeVolumeTo(100);
             cue = soundBank.GetCue(cueName);
             cue.Play();

@@ -85,6 +85,8 @@ namespace FractureHD.Avatars
 
         public void NewRandomAvatar()
         {
+            if (this.avatarRenderer != null)
+                this.avatarRenderer.Dispose();
             this.avatar = new AvatarBlendedAnimation(AvatarDescription.CreateRandom());
             this.avatarRenderer = new AvatarRenderer(avatar.AvatarDescription);
         }
@@ -100,6 +102,8 @@ namespace FractureHD.Avatars
                 // Null is ignored, so the current avatar is kept.
                 if (value != null)
                 {
+                    if (avatarRenderer != null)
+                        avatarRenderer.Dispose();
                     avatar = new AvatarBlendedAnimation(value);
                     avatarRenderer = new AvatarRenderer(avatar.AvatarDescription);
                 }

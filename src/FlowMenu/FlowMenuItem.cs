@@ -218,10 +218,9 @@ namespace FractureHD.FlowMenu
             #endregion
             #region Rotation
             temporaryRotation = currentRotation;
-            // With zero carried velocity this moves 0.2 * 15 = 3 times the remaining gap each
-            // frame, overshooting the target; SpeedLimit then caps the step at 2 degrees per
-            // frame.
-            currentRotation = currentRotation + (positionSpringVerletDampening * (currentRotation - previousRotation)) + (((targetRotation - currentRotation) * rotationGravityDampening) * 15f);
+            // With zero carried velocity this closes 20% of the remaining gap each frame, so it
+            // settles on the target; SpeedLimit caps the step at 2 degrees per frame.
+            currentRotation = currentRotation + (positionSpringVerletDampening * (currentRotation - previousRotation)) + ((targetRotation - currentRotation) * rotationGravityDampening);
             previousRotation = temporaryRotation;
             #endregion
             #region Position
@@ -239,10 +238,9 @@ namespace FractureHD.FlowMenu
             currentPosition.Z = currentPosition.Z + (positionSpringVerletDampening * (currentPosition.Z - previousPosition.Z)) + (((targetPosition.Z - currentPosition.Z) * positionSpringStrengthDampening));
             SpeedLimit();
             // A landing speed is handed to the height offset before Y is clamped to the floor.
-            // Because temporaryHeightOffset is copied into previousHeightOffset, this shows up as
-            // a velocity in the next height step.
+            // Added to previousHeightOffset, it shows up as a velocity in the next height step.
             if (currentPosition.Y < 0) {
-                temporaryHeightOffset += Math.Abs(currentPosition.Y - previousPosition.Y);
+                previousHeightOffset += Math.Abs(currentPosition.Y - previousPosition.Y);
                 currentPosition.Y = 0;
                 previousPosition.Y = 0;
             }

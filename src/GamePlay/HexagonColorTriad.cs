@@ -36,10 +36,9 @@ namespace FractureHD.GamePlay
         }
 
         /// <summary>
-        /// copyTo is a struct passed by value, so only the copy inside this method changes and the
-        /// caller's value stays the same.
+        /// copyTo is passed by reference, so the caller's triad receives the colours.
         /// </summary>
-        public void CopyValuesTo(HexagonColorTriad copyTo)
+        public void CopyValuesTo(ref HexagonColorTriad copyTo)
         {
             copyTo.Color1 = this.Color1;
             copyTo.Color2 = this.Color2;

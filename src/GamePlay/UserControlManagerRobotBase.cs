@@ -21,10 +21,13 @@ namespace FractureHD.GamePlay
 
         /// <summary>
         /// Shared by the game thread and the worker, which both call it through ApplyRandomAction
-        /// and FindActionResult.
+        /// and FindActionResult, so it is the thread-safe shared Random.
         /// </summary>
-        private static readonly Random random = new Random();
-        private Mode mode;
+        private static readonly Random random = Random.Shared;
+        /// <summary>
+        /// Volatile, so Update sees the worker's plan once it sees the mode the worker set after it.
+        /// </summary>
+        private volatile Mode mode;
         private int frameCounter;
         private DateTime lastMove = DateTime.Now;
 
@@ -94,13 +97,13 @@ namespace FractureHD.GamePlay
                     
                     if (actions.MovesLeft > 0 || actions.MovesRight > 0)
                     {
-                        if (ApplyRandomAction())
-                            return;
-
                         // Moves on the first frame, then waits until frame 10 and moves every
                         // second frame, like a held stick repeating.
                         if (frameCounter == 1 || (frameCounter >= 10 && frameCounter % 2 == 0))
                         {
+                            if (ApplyRandomAction())
+                                return;
+
                             if (actions.MovesLeft > 0 || actions.MovesRight > 0)
                             {
                                 if (actions.MovesLeft > 0)
@@ -360,8 +363,8 @@ namespace FractureHD.GamePlay
 
 
             // A column counts as off the board if it lies within the disabled margin. With
-            // ColumnsDisabledLeft = 2, columns 0 to 2 are rejected.
-            if (resize.ColumnsDisabledLeft >= xOrdinal)
+            // ColumnsDisabledLeft = 2, columns 0 and 1 are rejected.
+            if (resize.ColumnsDisabledLeft > xOrdinal)
             {
                 result.IsOnBoard = false;
             }

@@ -40,8 +40,8 @@ namespace FractureHD.GamePlay
                 return v1;
             }
 
-            // Despite the method name, the smaller YOrdinal is returned, and then the smaller
-            // VerticleOffset.
+            // Y grows down the screen, so the highest position is the smaller YOrdinal, and then
+            // the smaller VerticleOffset.
             if (v1.YOrdinal < v2.YOrdinal)
             {
                 return v1;

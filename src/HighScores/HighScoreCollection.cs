@@ -16,28 +16,35 @@ namespace FractureHD.HighScores
 
         public void Clean()
         {
-            // Sort relies on SinglePlayerHighScore's own comparison to put the kept entries first.
-            // The cooperative list is trimmed without sorting, so it keeps the earliest entries
-            // instead.
+            // Sort relies on the scores' own comparison to put the kept entries first.
             SinglePlayerScores.Sort();
             if (SinglePlayerScores.Count > MaxScores)
-                SinglePlayerScores = SinglePlayerScores.GetRange(0, 99);
+                SinglePlayerScores = SinglePlayerScores.GetRange(0, MaxScores);
 
+            CooperativeScores.Sort();
             if (CooperativeScores.Count > MaxScores)
-                CooperativeScores = CooperativeScores.GetRange(0, 99);
+                CooperativeScores = CooperativeScores.GetRange(0, MaxScores);
         }
 
         public void AddSinglePlayerHighScore(SinglePlayerHighScore score)
         {
-            // A null score is skipped but Clean still runs.
-            if (score != null) SinglePlayerScores.Add(score);
-            Clean();
+            // Locked, as the save is, so a save on another thread never writes the lists while
+            // they change.
+            lock (this)
+            {
+                // A null score is skipped but Clean still runs.
+                if (score != null) SinglePlayerScores.Add(score);
+                Clean();
+            }
         }
 
         public void AddCooperativeScore(CooperativeHighScore score)
         {
-            if (score != null) CooperativeScores.Add(score);
-            Clean();
+            lock (this)
+            {
+                if (score != null) CooperativeScores.Add(score);
+                Clean();
+            }
         }
 
         public void UpdateBattleRecord(BattleRecord battleRecord)

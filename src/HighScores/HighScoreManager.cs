@@ -195,7 +195,8 @@ namespace FractureHD.HighScores
                         using (Stream writeData = storageContainer.CreateFile(SavedScoresFileMain))
                         {
                             var mySerializer = new XmlSerializer(typeof(HighScoreCollection));
-                            mySerializer.Serialize(writeData, _highScoreCollection);
+                            lock (_highScoreCollection)
+                                mySerializer.Serialize(writeData, _highScoreCollection);
                         }
                     }
                 }

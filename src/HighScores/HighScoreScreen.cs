@@ -139,13 +139,13 @@ namespace FractureHD.HighScores
                 {
                     _playerMonitors[playerIndex].Update();
 
-                    // Closing needs A to be held in both the current and previous state, that is,
-                    // for at least two polls.
+                    // Closing needs a fresh press of A: pressed now and released in the previous
+                    // state, so an A still held from the screen before does not close it.
                     var buttonState = _playerMonitors[playerIndex].currentState.Buttons;
 
                     if (buttonState.A == ButtonState.Pressed)
                     {
-                        if (_playerMonitors[playerIndex].previousGamePadState.Buttons.A == ButtonState.Pressed)
+                        if (_playerMonitors[playerIndex].previousGamePadState.Buttons.A == ButtonState.Released)
                         {
                             Expire();
                         }

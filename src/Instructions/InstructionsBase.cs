@@ -124,10 +124,9 @@ namespace FractureHD.Instructions
                 {
                     if (playerMonitors[i].currentState.Buttons.A == ButtonState.Pressed)
                     {
-                        // Both current and previous state must be Pressed, so this fires while A
-                        // is held, not on the press edge. Holding A on page 1 can carry straight
-                        // through to page 2 once the cross-fade ends.
-                        if (playerMonitors[i].previousGamePadState.Buttons.A == ButtonState.Pressed)
+                        // Fires on the press edge only, so an A held from the screen before, or
+                        // held on through the cross-fade, does not turn a page.
+                        if (playerMonitors[i].previousGamePadState.Buttons.A == ButtonState.Released)
                         {
                             CurrentStage = Stage.FadePage;
                         }
@@ -137,7 +136,7 @@ namespace FractureHD.Instructions
                 {
                     if (playerMonitors[i].currentState.Buttons.A == ButtonState.Pressed)
                     {
-                        if (playerMonitors[i].previousGamePadState.Buttons.A == ButtonState.Pressed)
+                        if (playerMonitors[i].previousGamePadState.Buttons.A == ButtonState.Released)
                         {
                             CurrentStage = Stage.FadingOut;
                             // Starting the background fade here lets the dim backdrop clear
@@ -173,9 +172,9 @@ namespace FractureHD.Instructions
                     yOffset = 0;
                     break;
                 case Stage.FadePage:
-                    // The 90.0F is added after the degree-to-radian conversion, so it is 90
-                    // radians, not 90 degrees. The clamp keeps any negative sine at 0.
-                    page1Alpha = ConstrainToByte(Math.Sin(DegreesToRadians(90 / framesFadePageTotal * framesFadePageCurrent) + 90.0F) * 255);
+                    // Adding 90 degrees turns the sine into a cosine, so page 1 fades from 255 to
+                    // 0. The clamp keeps any negative sine at 0.
+                    page1Alpha = ConstrainToByte(Math.Sin(DegreesToRadians(90 / framesFadePageTotal * framesFadePageCurrent + 90.0F)) * 255);
                     // Page 2 alpha always complements page 1, so both always sum to 255.
                     page2Alpha = (byte)(255 - page1Alpha);
                     framesFadePageCurrent++;
@@ -192,7 +191,7 @@ namespace FractureHD.Instructions
                     // Negative offset slides the page upward off the screen as the fade
                     // progresses, the mirror of the fade-in.
                     yOffset = -(int)(Math.Sin(DegreesToRadians(90 / framesFadeOutTotal * framesFadeOutCurrent)) * ImageHeight);
-                    alpha = ConstrainToByte(Math.Sin(DegreesToRadians(90 / framesFadeOutTotal * framesFadeOutCurrent) + 90.0F) * 255);
+                    alpha = ConstrainToByte(Math.Sin(DegreesToRadians(90 / framesFadeOutTotal * framesFadeOutCurrent + 90.0F)) * 255);
                     framesFadeOutCurrent++;
                     if (framesFadeOutCurrent >= framesFadeOutTotal)
                     {
@@ -231,9 +230,9 @@ namespace FractureHD.Instructions
                 case Stage.FadingIn:
                 case Stage.Page1:
                     // The rectangle centres the image on a 1920×1080 canvas. With the current
-                    // sizes it is (0, 0, 1920, 1080). yOffset is computed but not applied here.
+                    // sizes it is (0, 0, 1920, 1080), moved down by yOffset as the page slides in.
                     if(Page1 != null) 
-                        CommonRegistry.SpriteBatch.Draw(Page1, new Rectangle(1920 / 2 - ImageWidth / 2, 1080 / 2 - ImageHeight / 2, ImageWidth, ImageHeight), new Color(255, 255, 255, (int)alpha));
+                        CommonRegistry.SpriteBatch.Draw(Page1, new Rectangle(1920 / 2 - ImageWidth / 2, 1080 / 2 - ImageHeight / 2 + yOffset, ImageWidth, ImageHeight), new Color(255, 255, 255, (int)alpha));
                     break;
                 case Stage.FadePage:
                     if (Page1 != null) 
@@ -245,7 +244,7 @@ namespace FractureHD.Instructions
                 case Stage.FadingOut:
                 case Stage.Expiring:
                     if (Page2 != null) 
-                        CommonRegistry.SpriteBatch.Draw(Page2, new Rectangle(1920 / 2 - ImageWidth / 2, 1080 / 2 - ImageHeight / 2, ImageWidth, ImageHeight), new Color(255, 255, 255, (int)alpha));
+                        CommonRegistry.SpriteBatch.Draw(Page2, new Rectangle(1920 / 2 - ImageWidth / 2, 1080 / 2 - ImageHeight / 2 + yOffset, ImageWidth, ImageHeight), new Color(255, 255, 255, (int)alpha));
                     break;
             }
             

@@ -141,9 +141,8 @@ namespace FractureHD.LED
             try
             {
                 device.SetVertexBuffer(_dynamicVertexBuffer);
-                // The count passed here is the vertex count, 4416, which is larger than the 1472
-                // triangles the buffer holds.
-                device.DrawPrimitives(PrimitiveType.TriangleList, 0, vertexIndices.Length);
+                // Three vertices a triangle: the 4416 vertices make 1472 triangles.
+                device.DrawPrimitives(PrimitiveType.TriangleList, 0, vertexIndices.Length / 3);
             }
             catch (Exception) { }
         }

@@ -90,7 +90,7 @@ namespace FractureHD.LED
         #endregion
         #endregion
 
-        private bool isLoaded = false;
+        private volatile bool isLoaded = false;
         /// <summary>
         /// The build runs on a new thread, so the first access to Instance returns right away and
         /// the fields fill in later.
@@ -167,8 +167,8 @@ namespace FractureHD.LED
             VioletLight = LEDMicroPattern.Build(40, new Color(239, 152, 240), Color.Black);
             #endregion
             #endregion
-            // Set last, so a reader that sees true also sees all 21 patterns built. isLoaded
-            // itself is not volatile.
+            // Set last, so a reader that sees true also sees all 21 patterns built; isLoaded is
+            // volatile, so that order holds on every processor.
             isLoaded = true;
         }
 

@@ -554,7 +554,7 @@ namespace FractureHD.LEDSkin
                     new WeightedMicroPattern(
                         LEDMicroPattern.Build(new List<LEDMicroPatternBuildingBlock>()
                             {
-                                new LEDMicroPatternBuildingBlock(30,0,0,0,0,192,255)
+                                new LEDMicroPatternBuildingBlock(30,0,192,255,0,0,0)
                             }
                         ), 20) 
                 }

@@ -20,7 +20,7 @@ namespace Microsoft.Xna.Framework.Net
         public GamerServices.SignedInGamer Gamer { get; private set; }
     }
 
-    public sealed class NetworkSession
+    public sealed class NetworkSession : IDisposable
     {
         public static event EventHandler<InviteAcceptedEventArgs> InviteAccepted;
 
@@ -44,6 +44,10 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         public void Update()
+        {
+        }
+
+        public void Dispose()
         {
         }
     }

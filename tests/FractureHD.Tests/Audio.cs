@@ -12,10 +12,14 @@ namespace FractureHD.Tests
             return (AudioEngine)GameDriver.Field(game.AudioManagerInstance, "audioEngine");
         }
 
+        public static List<Cue> ActiveCues(AudioEngine engine)
+        {
+            return (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(engine);
+        }
+
         public static bool IsPlaying(GameSystem game, string cueName)
         {
-            var cues = (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Engine(game));
-            return cues.Exists(cue => cue.Name == cueName);
+            return ActiveCues(Engine(game)).Exists(cue => cue.Name == cueName);
         }
     }
 }

@@ -24,18 +24,22 @@ namespace FractureHD.Tests
             return new HighScoreManager(null);
         }
 
+        /// <summary>
+        /// Reads the saved file only while no save runs (a save holds the manager's lock), as a
+        /// read beside it would make the save's own read of the file fail.
+        /// </summary>
         static void SaveAndWait(HighScoreManager manager, uint score)
         {
             manager.SaveHighScoresAsync();
+            object saving = typeof(HighScoreManager).GetField("LockObject", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             string main = Path.Combine(Folder, "highScores.file");
-            for (int i = 0; i < 500 && !(File.Exists(main) && SafeRead(main).Contains("<Score>" + score + "</Score>")); i++)
+            for (int i = 0; i < 500; i++)
+            {
+                lock (saving)
+                    if (File.Exists(main) && File.ReadAllText(main).Contains("<Score>" + score + "</Score>"))
+                        return;
                 System.Threading.Thread.Sleep(10);
-        }
-
-        static string SafeRead(string path)
-        {
-            try { return File.ReadAllText(path); }
-            catch (IOException) { return ""; }
+            }
         }
 
         [Fact]
@@ -67,15 +71,16 @@ namespace FractureHD.Tests
                 collection.AddSinglePlayerHighScore(new SinglePlayerHighScore { GamerTag = "Guest", Score = i });
                 collection.AddCooperativeScore(new CooperativeHighScore { GamerTags = new List<string> { "Guest" }, Score = 1000 + i });
             }
-            Assert.Equal(99, collection.SinglePlayerScores.Count);
+            Assert.Equal(100, collection.SinglePlayerScores.Count);
             Assert.Equal(101u, collection.SinglePlayerScores[0].Score);
-            Assert.Equal(99, collection.CooperativeScores.Count);
+            Assert.Equal(100, collection.CooperativeScores.Count);
+            Assert.Equal(1101u, collection.CooperativeScores[0].Score);
 
             Loaded.SetValue(null, collection);
             List<IHighScore> all = new HighScoreManager(null).GetAll();
             Assert.IsType<CooperativeHighScore>(all[0]);
-            Assert.Equal(1099u, all[0].Score);
-            Assert.Equal(101u, all[99].Score);
+            Assert.Equal(1101u, all[0].Score);
+            Assert.Equal(101u, all[100].Score);
             Restart();
         }
 

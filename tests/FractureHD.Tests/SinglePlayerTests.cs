@@ -56,8 +56,8 @@ namespace FractureHD.Tests
             game.DropUntilFull(board, 0);
             Assert.True(game.RunUntil(() => game.Top is SinglePlayerSelectionScreen, 10));
             Assert.NotNull(GameDriver.Field(game.Top, "HighScoreDisplayModule"));
-            // The new score joins the table, which keeps the best 99.
-            Assert.Equal(99, game.Get(() => scores.SinglePlayerScores.Count));
+            // The new score joins the table, which keeps the best 100.
+            Assert.Equal(100, game.Get(() => scores.SinglePlayerScores.Count));
             Assert.True(game.RunUntil(() => File.Exists(saved), 300));
             game.Frames(10);
             Assert.Contains("<GamerTag>Guest</GamerTag>", File.ReadAllText(saved));
@@ -72,6 +72,18 @@ namespace FractureHD.Tests
             SinglePlayer singlePlayer = StartSinglePlayer();
             game.Press(0, GameDriver.Start);
             Assert.IsType<PauseScreen>(game.Top);
+            game.Press(0, GameDriver.A);
+            Assert.True(game.RunUntil(() => game.Top == singlePlayer, 100));
+
+            // An A still held when the menu opens chooses nothing, and a press counts for one
+            // frame.
+            game.Hold(0, GameDriver.A, true);
+            game.Press(0, GameDriver.Start);
+            Assert.IsType<PauseScreen>(game.Top);
+            game.Hold(0, GameDriver.A, false);
+            var listener = (PopMenuListener)GameDriver.Field(game.Top, "menuListener");
+            game.Press(0, GameDriver.B);
+            Assert.False(game.Get(() => listener.IsBPressed));
             game.Press(0, GameDriver.A);
             Assert.True(game.RunUntil(() => game.Top == singlePlayer, 100));
 

@@ -44,6 +44,13 @@ namespace FractureHD.Tests
             Thread.Sleep(1500);
             audio.Update();
             Assert.True(levelCue.IsPlaying);
+
+            // A song asked for again while it fades out stops its fading cue and starts afresh.
+            audio.RequestMainMenuMusic();
+            audio.Update();
+            audio.RequestMusic(1, 40);
+            audio.Update();
+            Assert.Single(Audio.ActiveCues((AudioEngine)GameDriver.Field(audio, "audioEngine")), cue => cue.Name == "newGuitarBack");
         }
 
         [Fact]

@@ -93,12 +93,12 @@ namespace FractureHD.GamePlay.ErasureGraphics
         }
 
         /// <summary>
-        /// Unlike the other overload this does not check for a negative play head, so a delayed
-        /// activation would index out of range here.
+        /// Like the other overload, a delayed activation is skipped until the play head reaches
+        /// zero.
         /// </summary>
         public void Draw(SpriteBatch spritebatch, FractureHD.Entities.Ordinal2d position)
         {
-            if (this.IsActive)
+            if (this.IsActive && (this.playHeadPosition >= 0))
             {
                 if (TextureLibrary.ErasureTexture != null)
                 {

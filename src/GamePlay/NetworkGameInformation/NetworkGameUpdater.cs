@@ -13,7 +13,8 @@ namespace FractureHD.GamePlay.NetworkGameInformation
         private NetworkSession networkSession;
         private readonly GameBoardBase _localGameBoard;
         private readonly GameBoardRemote _remote;
-        private readonly byte[] _receiveBuffer = new byte[100];
+        // Room for a whole board snapshot (a 10 by 23 board takes 471 bytes) and the other records.
+        private readonly byte[] _receiveBuffer = new byte[1024];
         private readonly PacketWriter _packetWriter = new PacketWriter();
         private readonly PacketReader _packetReader = new PacketReader();
         private List<Updaters.UpdaterBase> Processors = new List<Updaters.UpdaterBase>();
@@ -45,12 +46,13 @@ namespace FractureHD.GamePlay.NetworkGameInformation
 
                 if (data != null)
                 {
-                    // Each record is its updater's opcode byte followed by its payload. All
-                    // records go into one packet writer with no length prefix, and the receiving
-                    // side reads only the first opcode.
+                    // Each record is its length, then its updater's opcode byte and its payload.
+                    // All records go into one packet writer, and the receiving side splits them
+                    // by their lengths.
                     byte[] dataToSend = new byte[data.Length + 1];
                     dataToSend[0] = (byte)processor.ProcessorType;
                     data.CopyTo(dataToSend, 1);
+                    _packetWriter.Write((ushort)dataToSend.Length);
                     _packetWriter.Write(dataToSend);
                     sendData = true;
                 }
@@ -72,15 +74,18 @@ namespace FractureHD.GamePlay.NetworkGameInformation
             {
                 while (gamer.IsDataAvailable)
                 {
-                    // Packets longer than the 100-byte receive buffer cannot be read into it.
                     int dataLength =  gamer.ReceiveData(_receiveBuffer, out sender);
                     // Packets from local gamers are skipped, so a player's own updates are not
                     // applied to the remote board.
                     if (dataLength > 0 && !sender.IsLocal)
                     {
-                        byte[] data = new byte[dataLength];
-                        Array.Copy(_receiveBuffer, data, dataLength);
-                        ProcessUpdate(data);
+                        // Each record is processed on its own, as written by the sending side.
+                        for (int position = 0; position + 2 <= dataLength; position += 2 + BitConverter.ToUInt16(_receiveBuffer, position))
+                        {
+                            byte[] data = new byte[Math.Min(BitConverter.ToUInt16(_receiveBuffer, position), dataLength - position - 2)];
+                            Array.Copy(_receiveBuffer, position + 2, data, 0, data.Length);
+                            ProcessUpdate(data);
+                        }
                     }
                 }
             }
@@ -89,19 +94,17 @@ namespace FractureHD.GamePlay.NetworkGameInformation
 
         private void ProcessUpdate(byte[] data)
         {
-            // A packet needs at least an opcode and one payload byte.
+            // A record needs at least an opcode and one payload byte.
             if (data == null || data.Length <= 1)
                 return;
 
             byte opCode = data[0];
-            byte[] realData = new byte[data.Length - 1];
-            Array.Copy(data, 1, realData, 0, realData.Length);
 
             foreach (Updaters.UpdaterBase processor in Processors)
             {
-                // Every updater receives every packet; each is expected to act only on its own
-                // opcode.
-                processor.Process((Updaters.UpdaterBase.RemoteInstruction) opCode, realData);
+                // Every updater receives every record with its opcode; each acts only on its own
+                // opcode and strips it from the payload.
+                processor.Process((Updaters.UpdaterBase.RemoteInstruction) opCode, data);
             }
         }
 

@@ -165,6 +165,7 @@ namespace FractureHD.GamePlay.OnScreenPoints
         public void Reset()
         {
             IsActive = false;
+            playlistPosition = 0;
         }
         void Disable()
         {

@@ -59,8 +59,8 @@ namespace FractureHD.GamePlay.PlayerSelection
                     }
                     break;
                 case Mode.Fading2To1:
-                    // Alpha is set only on A while RGB stays white; XNA sprite drawing expects
-                    // premultiplied colour, so this does not fade the sprite in the usual way.
+                    // Alpha is set only on A while RGB stays white; the selection screen draws with
+                    // NonPremultiplied blending, so that alone fades the page.
                     Page1.A = (byte)((255 / framesToFade) * frame);
                     Page2.A = (byte)(255 - (255 / framesToFade) * frame);
 

@@ -94,6 +94,7 @@ namespace FractureHD.GamePlay.Skins
         {
             IsFadingSkin = true;
             fadePlayhead = 0;
+            fadeColor = fadePlaylist[0];
         }
 
         private void SetSourceRectangles()

@@ -35,15 +35,14 @@ namespace FractureHD.LED.Patterns
                     {
                         base.LEDs[column, i].SetLED(this.GetMicroPattern, base.LEDSpan, base.Shape.TopTexturePos, base.Shape.BottomTexturePos, base.Shape.LeftTexturePos, base.Shape.RightTexturePos);
                     }
-                    // Expiry threshold depends on grid shape: with fewer rows than columns the
-                    // band is off-grid once its start is below minus the row count, otherwise
-                    // below minus the column count.
+                    // The band is off-grid once its start is below minus the row count, whatever
+                    // the grid's shape.
                     if ((base.LEDs.GetLength(1) < base.LEDs.GetLength(0)) && (column < -base.LEDs.GetLength(1)))
                     {
                         base.IsExpired = true;
                         return;
                     }
-                    if (column < -base.LEDs.GetLength(0))
+                    if (column < -base.LEDs.GetLength(1))
                     {
                         base.IsExpired = true;
                         return;

@@ -50,10 +50,10 @@ namespace FractureHD.LED.Patterns
                             return;
                         }
                     }
-                    // Expiry happens only once a diagonal starts more than twice the width past
-                    // column 0. On a 10x6 grid that is cell 21, several steps after the last
-                    // visible diagonal.
-                    if(cell > LEDs.GetLength(0) * 2)
+                    // On a grid at least as wide as tall, expiry happens only once a diagonal
+                    // starts more than twice the width past column 0. On a 10x6 grid that is cell
+                    // 21, several steps after the last visible diagonal.
+                    else if(cell > LEDs.GetLength(0) * 2)
                     {
                         IsExpired = true;
                         return;

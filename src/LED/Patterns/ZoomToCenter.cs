@@ -53,26 +53,28 @@ namespace FractureHD.LED.Patterns
                 {
                     for (int row = 0; row < LEDs.GetLength(1); row++)
                     {
-                        // A column matches the left edge or its mirror at length minus
-                        // startingColumn. With startingColumn 0 that mirror is one past the last
-                        // index, so only the left edge lights.
-                        if (column == startingColumn || column == LEDs.GetLength(0) - startingColumn)
+                        // Cells the grid leaves empty are skipped, as in the other patterns.
+                        if (LEDs[column, row] == null)
+                            continue;
+                        // A column matches the left edge or its mirror at the last index minus
+                        // startingColumn. With startingColumn 0 both outer columns light.
+                        if (column == startingColumn || column == LEDs.GetLength(0) - 1 - startingColumn)
                         {
-                            if (row >= startingRow && row <= LEDs.GetLength(1) - startingRow)
+                            if (row >= startingRow && row <= LEDs.GetLength(1) - 1 - startingRow)
                                 // ^-- this if statment goes top then bottom
                                 LEDs[column, row].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
-                            else if (row <= startingRow && row >= LEDs.GetLength(1) - startingRow)
+                            else if (row <= startingRow && row >= LEDs.GetLength(1) - 1 - startingRow)
                                 // ^-- this if statment goes bottom to top
                                 LEDs[column, row].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
                         }
-                        else if (row == startingRow || row == LEDs.GetLength(1) - startingRow)
+                        else if (row == startingRow || row == LEDs.GetLength(1) - 1 - startingRow)
                         {
                             // Same mirrored test for rows, lighting the horizontal span of the
                             // current ring.
-                            if (column >= startingColumn && column <= LEDs.GetLength(0) - startingColumn)
+                            if (column >= startingColumn && column <= LEDs.GetLength(0) - 1 - startingColumn)
                                 // ^-- this if statment goes right and then left
                                 LEDs[column, row].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
-                            else if (column <= startingColumn && column >= LEDs.GetLength(0) - startingColumn)
+                            else if (column <= startingColumn && column >= LEDs.GetLength(0) - 1 - startingColumn)
                                 // ^-- this if statment goes left and then right
                                 LEDs[column, row].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
                         }
