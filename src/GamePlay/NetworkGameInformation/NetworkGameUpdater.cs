@@ -80,9 +80,10 @@ namespace FractureHD.GamePlay.NetworkGameInformation
                     if (dataLength > 0 && !sender.IsLocal)
                     {
                         // Each record is processed on its own, as written by the sending side.
-                        for (int position = 0; position + 2 <= dataLength; position += 2 + BitConverter.ToUInt16(_receiveBuffer, position))
+                        for (int position = 0, length; position + 2 <= dataLength; position += 2 + length)
                         {
-                            byte[] data = new byte[Math.Min(BitConverter.ToUInt16(_receiveBuffer, position), dataLength - position - 2)];
+                            length = BitConverter.ToUInt16(_receiveBuffer, position);
+                            byte[] data = new byte[Math.Min(length, dataLength - position - 2)];
                             Array.Copy(_receiveBuffer, position + 2, data, 0, data.Length);
                             ProcessUpdate(data);
                         }

@@ -37,11 +37,6 @@ namespace FractureHD.LED.Patterns
                     }
                     // The band is off-grid once its start is below minus the row count, whatever
                     // the grid's shape.
-                    if ((base.LEDs.GetLength(1) < base.LEDs.GetLength(0)) && (column < -base.LEDs.GetLength(1)))
-                    {
-                        base.IsExpired = true;
-                        return;
-                    }
                     if (column < -base.LEDs.GetLength(1))
                     {
                         base.IsExpired = true;
