@@ -147,10 +147,10 @@ namespace FractureHD.GamePlay
 
         private static Color GetMixedColor(int framesToFade, int currentFrame, Color startColor, Color endColor)
         {
-            return new Color((byte)((((double)startColor.R / (double)framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.R / (double)framesToFade) * currentFrame)),
-                (byte)((((double)startColor.G / (double)framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.G / (double)framesToFade) * currentFrame)),
-                (byte)((((double)startColor.B / (double)framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.B / (double)framesToFade) * currentFrame)),
-                (byte)((((double)startColor.A / (double)framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.A / (double)framesToFade) * currentFrame)));
+            return new Color((byte)((((double)startColor.R / framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.R / framesToFade) * currentFrame)),
+                (byte)((((double)startColor.G / framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.G / framesToFade) * currentFrame)),
+                (byte)((((double)startColor.B / framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.B / framesToFade) * currentFrame)),
+                (byte)((((double)startColor.A / framesToFade) * (framesToFade - currentFrame)) + (((double)endColor.A / framesToFade) * currentFrame)));
         }
 
         /// <summary>
@@ -162,10 +162,10 @@ namespace FractureHD.GamePlay
             Color[] tempArray = new Color[framesToFade];
             for (int x = 0; x < framesToFade; x++)
             {
-                tempArray[x] = new Color((byte)((((double)startColor.R / (double)framesToFade) * (framesToFade - x)) + (((double)endColor.R / (double)framesToFade) * x)),
-                (byte)((((double)startColor.G / (double)framesToFade) * (framesToFade - x)) + (((double)endColor.G / (double)framesToFade) * x)),
-                (byte)((((double)startColor.B / (double)framesToFade) * (framesToFade - x)) + (((double)endColor.B / (double)framesToFade) * x)),
-                (byte)((((double)startColor.A / (double)framesToFade) * (framesToFade - x)) + (((double)endColor.A / (double)framesToFade) * x)));
+                tempArray[x] = new Color((byte)((((double)startColor.R / framesToFade) * (framesToFade - x)) + (((double)endColor.R / framesToFade) * x)),
+                (byte)((((double)startColor.G / framesToFade) * (framesToFade - x)) + (((double)endColor.G / framesToFade) * x)),
+                (byte)((((double)startColor.B / framesToFade) * (framesToFade - x)) + (((double)endColor.B / framesToFade) * x)),
+                (byte)((((double)startColor.A / framesToFade) * (framesToFade - x)) + (((double)endColor.A / framesToFade) * x)));
             }
 
             return tempArray;

@@ -60,9 +60,9 @@ namespace FractureHD.GamePlay
             // 0.23, so the last frame is about 22 by 19.
             for (int i = 0; i < FramesToDisappear; i++)
             {
-                int scaledWith = (int) (scale*Width);
+                int scaledWidth = (int) (scale*Width);
                 int scaledHeight =(int) (scale*Height);
-                rectangleSequence[i] = new Rectangle(x - scaledWith / 2, y - scaledHeight / 2, scaledWith, scaledHeight);
+                rectangleSequence[i] = new Rectangle(x - scaledWidth / 2, y - scaledHeight / 2, scaledWidth, scaledHeight);
                 scale *= multiplier;
             }
 

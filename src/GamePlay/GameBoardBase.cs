@@ -116,7 +116,7 @@ namespace FractureHD.GamePlay
                 int numberOfPiecesClearedAtCurrentLevelEnd = PiecesPerLevel * currentLevel;
 
 
-                float levelProgress = (float)(NumberOfPiecesCleared - numberOfPiecesClearedAtCurrentLevelStart) / (float)(numberOfPiecesClearedAtCurrentLevelEnd - numberOfPiecesClearedAtCurrentLevelStart) * 100;
+                float levelProgress = (float)(NumberOfPiecesCleared - numberOfPiecesClearedAtCurrentLevelStart) / (numberOfPiecesClearedAtCurrentLevelEnd - numberOfPiecesClearedAtCurrentLevelStart) * 100;
                 return levelProgress;
             }
 

@@ -25,7 +25,7 @@ namespace FractureHD.GamePlay
         {
             // Random.Next(1, 4) gives 1 to 3 and never returns 0. The one shared Random is not
             // thread-safe.
-            return new HexagonColorTriad((Hexagon.Colors)(byte)random.Next(1, 4), (Hexagon.Colors)(byte)random.Next(1, 4), (Hexagon.Colors)(byte)random.Next(1, 4));
+            return new HexagonColorTriad((Hexagon.Colors)random.Next(1, 4), (Hexagon.Colors)random.Next(1, 4), (Hexagon.Colors)random.Next(1, 4));
         }
 
         public void CopyValuesFrom(HexagonColorTriad copyFrom)

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using TextParam = System.Text.RegularExpressions;
+using System.Text.RegularExpressions;
 
 //  Organizes and displays all important game stats...
 
@@ -17,7 +17,7 @@ namespace FractureHD.GamePlay
         private readonly GameSystem _gameSystem;                                //  We store the GameSystem locally for easy access.
         private readonly Modes.GamePlayBase _game;                              //  We store the gameplay mode locally for easy access.
         private readonly GameBoard _gameBoard;                                  //  We store the game board locally for easy access.
-        private static readonly TextParam.Regex NonUsDigitFormat = new TextParam.Regex(@"[^,\d]", TextParam.RegexOptions.Compiled);
+        private static readonly Regex NonUsDigitFormat = new Regex(@"[^,\d]", RegexOptions.Compiled);
 
         public ScoreDisplayModule(GameSystem gameSystem, Modes.GamePlayBase game, GameBoard gameBoard)
         {

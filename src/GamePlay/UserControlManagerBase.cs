@@ -661,7 +661,7 @@ namespace FractureHD.GamePlay
             AppliedRotateClockwise = false;
             AppliedRotateCounterClockwise = false;
 
-            currentPlayerIndex = (PlayerIndex)activePlayerIndexManager.ActivePlayerIndex;
+            currentPlayerIndex = activePlayerIndexManager.ActivePlayerIndex;
 
             // When the turn passes to another pad, the held counters and the previous state are
             // reset. Without this, a button already held on the new pad would not register as a
@@ -1004,10 +1004,10 @@ namespace FractureHD.GamePlay
         /// pieces are passed over. It returns true on reaching the bottom, and false at the first
         /// piece controlled by another group.
         /// </summary>
-        private bool CanSafelyDropWithoutHittingCooperativeUserControlsBlocks(Hexagon hexx)
+        private bool CanSafelyDropWithoutHittingCooperativeUserControlsBlocks(Hexagon hexagon)
         {
-            int oX = hexx.XOrdinal;
-            int oY = hexx.YOrdinal;
+            int oX = hexagon.XOrdinal;
+            int oY = hexagon.YOrdinal;
 
             Hexagon nextHex;
             do

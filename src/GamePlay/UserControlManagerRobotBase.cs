@@ -175,7 +175,7 @@ namespace FractureHD.GamePlay
             // The snapshot must be taken before the thread starts, because the worker reads only
             // the copy and not the live grid.
             PopulateSnapshotData();
-            Thread thread = new Thread(new ThreadStart(FindBestActionResult));
+            Thread thread = new Thread(FindBestActionResult);
             // Set before Start so Update cannot act on the old plan while the new one is being
             // worked out.
             mode = Mode.WaitingForThread;

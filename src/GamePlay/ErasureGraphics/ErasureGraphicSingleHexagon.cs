@@ -11,7 +11,7 @@ namespace FractureHD.GamePlay.ErasureGraphics
     /// </summary>
     internal class ErasureGraphicSingleHexagon
     {
-        private static readonly Rectangle SourceRectange;
+        private static readonly Rectangle SourceRectangle;
         private static readonly Rectangle[] rectanglePlaylist;
         private static readonly Color[] colorPlaylist;
         private bool IsActive;
@@ -26,32 +26,32 @@ namespace FractureHD.GamePlay.ErasureGraphics
         /// </summary>
         static ErasureGraphicSingleHexagon()
         {
-            SourceRectange = new Rectangle(50, 0x180, 240, 0xd4);
-            int num = 0xff;
-            int num2 = 8;
-            int num3 = 8;
-            int num4 = 240;
-            int num5 = 0xd4;
-            float num6 = 0.4f;
-            float num7 = 1.03f;
-            List<Color> list = new List<Color>();
-            List<Rectangle> list2 = new List<Rectangle>();
-            while (num >= num2)
+            SourceRectangle = new Rectangle(50, 0x180, 240, 0xd4);
+            int alpha = 0xff;
+            int alphaMin = 8;
+            int fadePerFrame = 8;
+            int width = 240;
+            int height = 0xd4;
+            float scale = 0.4f;
+            float scalePerFrame = 1.03f;
+            List<Color> colors = new List<Color>();
+            List<Rectangle> rectangles = new List<Rectangle>();
+            while (alpha >= alphaMin)
             {
-                list.Add(new Color(0xff, 0xff, 0xff, num));
-                Rectangle item = new Rectangle();
+                colors.Add(new Color(0xff, 0xff, 0xff, alpha));
+                Rectangle rectangle = new Rectangle();
                 // Offsets are negative half-sizes so the rectangle is centred on the point added
                 // at draw time.
-                item.X = -((int) ((num6 * num4) / 2f));
-                item.Y = -((int) ((num6 * num5) / 2f));
-                item.Width = (int) (num6 * num4);
-                item.Height = (int) (num6 * num5);
-                list2.Add(item);
-                num6 *= num7;
-                num -= num3;
+                rectangle.X = -((int) ((scale * width) / 2f));
+                rectangle.Y = -((int) ((scale * height) / 2f));
+                rectangle.Width = (int) (scale * width);
+                rectangle.Height = (int) (scale * height);
+                rectangles.Add(rectangle);
+                scale *= scalePerFrame;
+                alpha -= fadePerFrame;
             }
-            colorPlaylist = list.ToArray();
-            rectanglePlaylist = list2.ToArray();
+            colorPlaylist = colors.ToArray();
+            rectanglePlaylist = rectangles.ToArray();
         }
 
         public void Update()
@@ -87,7 +87,7 @@ namespace FractureHD.GamePlay.ErasureGraphics
                 if (TextureLibrary.ErasureTexture != null)
                 {
                     Rectangle destinationRectangle = new Rectangle(rectanglePlaylist[this.playHeadPosition].X + this.centerX, rectanglePlaylist[this.playHeadPosition].Y + this.centerY, rectanglePlaylist[this.playHeadPosition].Width, rectanglePlaylist[this.playHeadPosition].Height);
-                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, new Rectangle?(SourceRectange), colorPlaylist[this.playHeadPosition]);
+                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, SourceRectangle, colorPlaylist[this.playHeadPosition]);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace FractureHD.GamePlay.ErasureGraphics
                 if (TextureLibrary.ErasureTexture != null)
                 {
                     Rectangle destinationRectangle = new Rectangle(rectanglePlaylist[this.playHeadPosition].X + position.X, rectanglePlaylist[this.playHeadPosition].Y + position.Y, rectanglePlaylist[this.playHeadPosition].Width, rectanglePlaylist[this.playHeadPosition].Height);
-                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, new Rectangle?(SourceRectange), colorPlaylist[this.playHeadPosition]);
+                    spritebatch.Draw(TextureLibrary.ErasureTexture, destinationRectangle, SourceRectangle, colorPlaylist[this.playHeadPosition]);
                 }
             }
         }

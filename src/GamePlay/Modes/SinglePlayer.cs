@@ -100,10 +100,10 @@ namespace FractureHD.GamePlay.Modes
                 // "Guest".
                 string gamerTag = "Guest";
 
-                SignedInGamer g = (SignedInGamer) Gamer.SignedInGamers[playerIndex];
+                SignedInGamer signedInGamer = Gamer.SignedInGamers[playerIndex];
 
-                if (g != null)
-                    gamerTag = g.Gamertag;
+                if (signedInGamer != null)
+                    gamerTag = signedInGamer.Gamertag;
                 SinglePlayerHighScore singlePlayerHighScore = new SinglePlayerHighScore
                                  {
                                      GamerTag = gamerTag,

@@ -59,10 +59,10 @@ namespace FractureHD.GamePlay.OnScreenPoints
                 Rectangle rect;
                 // The rectangle is centred on the origin, so adding Origin later centres the
                 // pop-up on it.
-                rect.X = -(int)(scaleInPercent * (float)Width / 2);
-                rect.Y = -(int)(scaleInPercent * (float)Height / 2);
-                rect.Width = (int)(scaleInPercent * (float)Width);
-                rect.Height = (int)(scaleInPercent * (float)Width);
+                rect.X = -(int)(scaleInPercent * Width / 2);
+                rect.Y = -(int)(scaleInPercent * Height / 2);
+                rect.Width = (int)(scaleInPercent * Width);
+                rect.Height = (int)(scaleInPercent * Height);
                 tempRectangles.Add(rect);
             }
 

@@ -175,7 +175,7 @@ namespace FractureHD.GamePlay.PlayerSelection
             if (!IsAvatarHidden && avatarPhotoFrame != null && avatarPhotoFrame.RenderTarget != null)
             {
                 spriteBatch.Draw(
-                       (Texture2D)avatarPhotoFrame.RenderTarget,
+                       avatarPhotoFrame.RenderTarget,
                         new Rectangle(OnScreenPositionX - 26, OnScreenPositionY + 112, 400, 600),
                         Color.White);
             }
@@ -235,7 +235,7 @@ namespace FractureHD.GamePlay.PlayerSelection
             {
                 level = maxLevel;
             }
-            if (level < 1)
+            if (level < minLevel)
             {
                 level = minLevel;
             }

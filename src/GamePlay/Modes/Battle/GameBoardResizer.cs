@@ -150,13 +150,13 @@ namespace FractureHD.GamePlay.Modes.Battle
 
             // Integer division into groups of six. For example, 20 vs 7 gives 3 - 1 = 2 > 1, so
             // left shrinks. 17 vs 7 gives 2 - 1 = 1, so nothing changes.
-            if (((int)_leftClearedThisRound / 6) - ((int)_rightClearedThisRound / 6) > 1)
+            if ((_leftClearedThisRound / 6) - (_rightClearedThisRound / 6) > 1)
             {
                 _leftResize--;
                 _rightResize++;
             }
 
-            if (((int)_rightClearedThisRound / 6) - ((int)_leftClearedThisRound / 6) > 1)
+            if ((_rightClearedThisRound / 6) - (_leftClearedThisRound / 6) > 1)
             {
                 _rightResize--;
                 _leftResize++;

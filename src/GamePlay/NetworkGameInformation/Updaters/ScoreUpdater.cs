@@ -26,7 +26,7 @@ namespace FractureHD.GamePlay.NetworkGameInformation.Updaters
             }
         }
 
-        public override UpdaterBase.RemoteInstruction ProcessorType
+        public override RemoteInstruction ProcessorType
         {
             get
             {

@@ -13,7 +13,7 @@ namespace FractureHD.GamePlay.NetworkGameInformation.Updaters
         /// </summary>
         public enum RemoteInstruction : byte
         {
-            Score = 0x0,
+            Score = 0,
             NumberOfPiecesCleared = 1,
             ControllerMovement = 2,
             PlayerDead = 3,
@@ -26,7 +26,7 @@ namespace FractureHD.GamePlay.NetworkGameInformation.Updaters
         protected GameBoardBase Local;
         protected GameBoardBase Remote;
 
-        public abstract UpdaterBase.RemoteInstruction ProcessorType { get; }
+        public abstract RemoteInstruction ProcessorType { get; }
         public abstract bool RequiresGuaranteedDelivery { get; }
 
         protected abstract void ApplyUpdate(byte[] data);
@@ -42,12 +42,12 @@ namespace FractureHD.GamePlay.NetworkGameInformation.Updaters
         /// Messages shorter than two bytes are dropped, so every update needs at least one payload
         /// byte after the tag. The type argument is not used; the tag is read from data[0].
         /// </summary>
-        public void Process(UpdaterBase.RemoteInstruction type, byte[] data)
+        public void Process(RemoteInstruction type, byte[] data)
         {
             if ((data != null) && (data.Length > 1))
             {
-                byte local = data[0];
-                if (local == ((byte) this.ProcessorType))
+                byte opCode = data[0];
+                if (opCode == (byte) this.ProcessorType)
                 {
                     // Strips the tag byte so ApplyUpdate sees only the payload.
                     byte[] destinationArray = new byte[data.Length - 1];

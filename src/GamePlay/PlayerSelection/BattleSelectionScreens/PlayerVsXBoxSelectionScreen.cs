@@ -71,7 +71,7 @@ namespace FractureHD.GamePlay.PlayerSelection.BattleSelectionScreens
                 if (this.selectionModules[0].AvatarPhotoFrame != null && this.selectionModules[0].AvatarPhotoFrame.RenderTarget != null)
                 {
                     spriteBatch.Draw(
-                            (Texture2D)this.selectionModules[0].AvatarPhotoFrame.RenderTarget,
+                            this.selectionModules[0].AvatarPhotoFrame.RenderTarget,
                             new Rectangle(760, 400, 400, 600),
                             Color.White);
                 }
@@ -82,7 +82,7 @@ namespace FractureHD.GamePlay.PlayerSelection.BattleSelectionScreens
                 if (this.robotModule.AvatarPhotoFrame != null && this.robotModule.AvatarPhotoFrame.RenderTarget != null)
                 {
                     spriteBatch.Draw(
-                            (Texture2D)this.robotModule.AvatarPhotoFrame.RenderTarget,
+                            this.robotModule.AvatarPhotoFrame.RenderTarget,
                             new Rectangle(760, 400, 400, 600),
                             Color.White);
                 }
