@@ -41,10 +41,10 @@ namespace FractureHD.LED
         private static Color GetMixedColor(int framesToFade, int currentFrame, Color startColor, Color endColor)
         {
             return new Color(
-                                (byte)(((double)startColor.R / (double)framesToFade) * (framesToFade - currentFrame) + ((double)endColor.R / framesToFade) * currentFrame),
-                                (byte)(((double)startColor.G / (double)framesToFade) * (framesToFade - currentFrame) + ((double)endColor.G / framesToFade) * currentFrame),
-                                (byte)(((double)startColor.B / (double)framesToFade) * (framesToFade - currentFrame) + ((double)endColor.B / framesToFade) * currentFrame),
-                                (byte)(((double)startColor.A / (double)framesToFade) * (framesToFade - currentFrame) + ((double)endColor.A / framesToFade) * currentFrame)
+                                (byte)(((double)startColor.R / framesToFade) * (framesToFade - currentFrame) + ((double)endColor.R / framesToFade) * currentFrame),
+                                (byte)(((double)startColor.G / framesToFade) * (framesToFade - currentFrame) + ((double)endColor.G / framesToFade) * currentFrame),
+                                (byte)(((double)startColor.B / framesToFade) * (framesToFade - currentFrame) + ((double)endColor.B / framesToFade) * currentFrame),
+                                (byte)(((double)startColor.A / framesToFade) * (framesToFade - currentFrame) + ((double)endColor.A / framesToFade) * currentFrame)
                             );
         }
 
@@ -60,10 +60,10 @@ namespace FractureHD.LED
             {
                 microPattern.Colors.Add(new Color
                     (
-                        (byte)((double)startColor.R / (double)framesToFade * (framesToFade - i) + (double)endColor.R / framesToFade * i),
-                        (byte)((double)startColor.G / (double)framesToFade * (framesToFade - i) + (double)endColor.G / framesToFade * i),
-                        (byte)((double)startColor.B / (double)framesToFade * (framesToFade - i) + (double)endColor.B / framesToFade * i),
-                        (byte)((double)startColor.A / (double)framesToFade * (framesToFade - i) + (double)endColor.A / framesToFade * i)
+                        (byte)((double)startColor.R / framesToFade * (framesToFade - i) + (double)endColor.R / framesToFade * i),
+                        (byte)((double)startColor.G / framesToFade * (framesToFade - i) + (double)endColor.G / framesToFade * i),
+                        (byte)((double)startColor.B / framesToFade * (framesToFade - i) + (double)endColor.B / framesToFade * i),
+                        (byte)((double)startColor.A / framesToFade * (framesToFade - i) + (double)endColor.A / framesToFade * i)
                     )
                 );
             }

@@ -97,9 +97,7 @@ namespace FractureHD.LED
         /// </summary>
         private LEDMicroPatternLibrary()
         {
-            ThreadStart ts = new ThreadStart(this.CreateMicroPatternLibrary);
-            Thread newThread = new Thread(ts);
-            newThread.Start();
+            new Thread(this.CreateMicroPatternLibrary).Start();
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace FractureHD.LED
         private readonly LEDLight[,] LEDs;
 
         private int maximumPatternDelay = 3;
-        private int minumumPatternDelay = 0;
+        private int minimumPatternDelay = 0;
 
         private IPattern currentPattern;
         private IPattern currentPattern2;
@@ -114,7 +114,7 @@ namespace FractureHD.LED
         /// </summary>
         public void SetPatternDelayBoundries(int minimumDelay, int maximumDelay)
         {
-            minumumPatternDelay = minimumDelay;
+            minimumPatternDelay = minimumDelay;
             maximumPatternDelay = maximumDelay;
         }
 
@@ -133,7 +133,7 @@ namespace FractureHD.LED
 
             // maximumPatternDelay + 1 makes the upper bound inclusive, as Random.Next excludes its
             // maximum.
-            int nextPatternDelay = random.Next(minumumPatternDelay, maximumPatternDelay + 1);
+            int nextPatternDelay = random.Next(minimumPatternDelay, maximumPatternDelay + 1);
 
             switch (pEnum)
             {

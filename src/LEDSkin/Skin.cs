@@ -71,7 +71,7 @@ namespace FractureHD.LEDSkin
 
         private static readonly System.Random random = new System.Random();
 
-        public LEDSetting GETLEDSetting()
+        public LEDSetting GetLEDSetting()
         {
             var setting = new LEDSetting();
             GetRandomWeightedShapeAndSpan(ref setting);

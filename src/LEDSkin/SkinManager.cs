@@ -115,7 +115,7 @@ namespace FractureHD.LEDSkin
         {
             // Reads whatever skin was most recently requested, so the value changes once a screen
             // calls RequestSkin.
-            return CurrentSkin.GETLEDSetting();
+            return CurrentSkin.GetLEDSetting();
         }
 
         public List<PatternEnum> GetAvailablePatterns()

@@ -29,7 +29,7 @@ namespace FractureHD.LED.Patterns
             {
                 waited = 0;
                 
-                    for (int b = 0; b < LEDs.GetLength(1); b++)
+                    for (int row = 0; row < LEDs.GetLength(1); row++)
                     {
                         // Expiry is only detected on the step after column 0 has been lit, and
                         // that step then returns before the micro pattern advances.
@@ -38,9 +38,9 @@ namespace FractureHD.LED.Patterns
                             IsExpired = true;
                             return;
                         }
-                        if (LEDs[column, b] != null)
+                        if (LEDs[column, row] != null)
                         {
-                            LEDs[column, b].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
+                            LEDs[column, row].SetLED(GetMicroPattern, LEDSpan, Shape.TopTexturePos, Shape.BottomTexturePos, Shape.LeftTexturePos, Shape.RightTexturePos);
                         }
                         else
                         {
