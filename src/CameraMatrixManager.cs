@@ -38,7 +38,7 @@ namespace FractureHD
             positiveTranslationMatrix = Matrix.CreateTranslation((float)screenWidth / 2, (float)screenHeight / 2, 0);
             // Uniform scale from the logical width to the back-buffer width; for example 1280 to
             // 1920 gives 1.5. Height is assumed to scale by the same factor.
-            scalingMatrix = Matrix.CreateScale((float)PreferredBackBufferWidth / (float)screenWidth);
+            scalingMatrix = Matrix.CreateScale((float)PreferredBackBufferWidth / screenWidth);
             // Builds the matrix once so ScaledAndRotatedMatrix is valid before the first frame's
             // Update.
             Update();

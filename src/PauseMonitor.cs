@@ -36,16 +36,15 @@ namespace FractureHD
             {
                 var gamePadState = GamePad.GetState(player);
                 var buttons = gamePadState.Buttons;
-                bool b = buttons.Start == ButtonState.Pressed;
+                bool isPauseRequested = buttons.Start == ButtonState.Pressed;
 
-                if (!b)
+                if (!isPauseRequested)
                 {
-                    var padState = GamePad.GetState(player);
                     // A disconnected pad counts as a pause request, so unplugging a controller
                     // pauses play.
-                    b = !padState.IsConnected || GamePad.GetState(player).Buttons.Back == ButtonState.Pressed;
+                    isPauseRequested = !gamePadState.IsConnected || buttons.Back == ButtonState.Pressed;
 
-                    if (b)
+                    if (isPauseRequested)
                     {
                         AddPauseScreen();
                         // Stops after the first trigger so only one pause screen is added per

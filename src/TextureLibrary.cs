@@ -170,8 +170,8 @@ namespace FractureHD
             // only.
             if (InstructionsPage1 == null)
                 InstructionsPage1 = gameSystem.Content.Load<Texture2D>(@"Languages\English\InstructionsPage1");
-            if (InstructionsPage1Hightlight == null)
-                InstructionsPage1Hightlight = gameSystem.Content.Load<Texture2D>(@"Languages\English\InstructionsPage1Highlight");
+            if (InstructionsPage1Highlight == null)
+                InstructionsPage1Highlight = gameSystem.Content.Load<Texture2D>(@"Languages\English\InstructionsPage1Highlight");
             if (InstructionsPage2 == null)
                 InstructionsPage2 = gameSystem.Content.Load<Texture2D>(@"Languages\English\InstructionsPage2");
             
@@ -244,7 +244,7 @@ namespace FractureHD
         public static Texture2D Pause1;
         public static Texture2D Pause2;
         public static Texture2D InstructionsPage1;
-        public static Texture2D InstructionsPage1Hightlight;
+        public static Texture2D InstructionsPage1Highlight;
         public static Texture2D InstructionsPage2;
         public static Texture2D SinglePlayer;
         public static Texture2D Cooperative;

@@ -24,7 +24,7 @@ namespace FractureHD.Audio
         public Single Volume { get; private set; }
         private float volumeTarget = 100;
         private float Intensity = 100;
-        private float TargetInTensity = 100;
+        private float TargetIntensity = 100;
 
         public Song(SoundBank soundBank, string cueName)
         {
@@ -62,21 +62,21 @@ namespace FractureHD.Audio
         /// </summary>
         public void SetTargetIntensity(float levelProgress)
         {
-            TargetInTensity = levelProgress;
+            TargetIntensity = levelProgress;
         }
 
         private void UpdateIntensity()
         {
-            if (Intensity == TargetInTensity)
+            if (Intensity == TargetIntensity)
                 return;
 
-            float change = Math.Abs(TargetInTensity - Intensity);
+            float change = Math.Abs(TargetIntensity - Intensity);
             if (change > maxIntensityPerFrame)
                 change = maxIntensityPerFrame;
 
-            if(TargetInTensity<Intensity)
+            if(TargetIntensity<Intensity)
                 Intensity -= change;
-            else if (TargetInTensity>Intensity)
+            else if (TargetIntensity>Intensity)
                 Intensity += change;
 
             SetIntensity();

@@ -18,7 +18,7 @@ namespace FractureHD.FlowMenu
         private const float NearZeroValue = 0.005f;
         private const float rotationVerletDampening = 0.99f;
         private const float rotationGravityDampening = 0.2f;
-        private const float positionGavityVerletDampening = 0.9f;
+        private const float positionGravityVerletDampening = 0.9f;
         private const float positionSpringVerletDampening = 0.0f;
         private const float positionSpringStrengthDampening = 0.2f;
         private const float gravity = -0.2f;
@@ -92,37 +92,37 @@ namespace FractureHD.FlowMenu
 
             // Insets every edge by 2.5/1024 so that filtering does not bleed in texels from the
             // neighbouring tile; for column 1 the V range is about 0.2524 to 0.4976.
-            const float epsillonFloatAdjust = 2.5f / 1024;
+            const float epsilonFloatAdjust = 2.5f / 1024;
             float texturePositionX1 = 0, texturePositionX2 = 0;
             float texturePositionY1 = 0, texturePositionY2 = 0;
 
             switch (TextureRow) {
                 case (0):
-                    texturePositionX1 = epsillonFloatAdjust;
-                    texturePositionX2 = 0.5f - epsillonFloatAdjust;
+                    texturePositionX1 = epsilonFloatAdjust;
+                    texturePositionX2 = 0.5f - epsilonFloatAdjust;
                     break;
                 case (1):
-                    texturePositionX1 = 0.5f + epsillonFloatAdjust;
-                    texturePositionX2 = 1f - epsillonFloatAdjust;
+                    texturePositionX1 = 0.5f + epsilonFloatAdjust;
+                    texturePositionX2 = 1f - epsilonFloatAdjust;
                     break;
             }
 
             switch (TextureColumn) {
                 case (0):
-                    texturePositionY1 = epsillonFloatAdjust;
-                    texturePositionY2 = 0.25f - epsillonFloatAdjust;
+                    texturePositionY1 = epsilonFloatAdjust;
+                    texturePositionY2 = 0.25f - epsilonFloatAdjust;
                     break;
                 case (1):
-                    texturePositionY1 = 0.25f + epsillonFloatAdjust;
-                    texturePositionY2 = 0.50f - epsillonFloatAdjust;
+                    texturePositionY1 = 0.25f + epsilonFloatAdjust;
+                    texturePositionY2 = 0.50f - epsilonFloatAdjust;
                     break;
                 case (2):
-                    texturePositionY1 = 0.50f + epsillonFloatAdjust;
-                    texturePositionY2 = 0.75f - epsillonFloatAdjust;
+                    texturePositionY1 = 0.50f + epsilonFloatAdjust;
+                    texturePositionY2 = 0.75f - epsilonFloatAdjust;
                     break;
                 case (3):
-                    texturePositionY1 = 0.75f + epsillonFloatAdjust;
-                    texturePositionY2 = 1 - epsillonFloatAdjust;
+                    texturePositionY1 = 0.75f + epsilonFloatAdjust;
+                    texturePositionY2 = 1 - epsilonFloatAdjust;
                     break;
             }
             TextureTopLeft = new Vector2(texturePositionX1, texturePositionY1);
@@ -230,7 +230,7 @@ namespace FractureHD.FlowMenu
             currentPosition.X = currentPosition.X + (positionSpringVerletDampening * (currentPosition.X - previousPosition.X)) + (((targetPosition.X - currentPosition.X) * positionSpringStrengthDampening));
             // Only Y keeps momentum, 90% of last frame's, so ApplyVelocity with a Y part makes the
             // tile hop.
-            currentPosition.Y = currentPosition.Y + (positionGavityVerletDampening * (currentPosition.Y - previousPosition.Y));
+            currentPosition.Y = currentPosition.Y + (positionGravityVerletDampening * (currentPosition.Y - previousPosition.Y));
             ConstrainNearZeroValues();
             // Gravity only pulls while above the floor, so a tile already resting at Y = 0 is not
             // pushed into it.
@@ -265,16 +265,16 @@ namespace FractureHD.FlowMenu
         {
             // Fades towards selected or deselected brightness by 10 steps per frame, about 16
             // frames across the 100 to 255 range.
-            if (isSelected && brightness < 0xff) {
+            if (isSelected && brightness < brightnessSelected) {
                 for (int i = 0; i < 10; i++) {
-                    if (brightness < 0xff) {
+                    if (brightness < brightnessSelected) {
                         brightness++;
                     }
                 }
             }
-            else if (!isSelected && brightness > 0x64) {
+            else if (!isSelected && brightness > brightnessDeSelected) {
                 for (int i = 0; i < 10; i++) {
-                    if (brightness > 0x64) {
+                    if (brightness > brightnessDeSelected) {
                         brightness--;
                     }
                 }

@@ -59,7 +59,7 @@ namespace FractureHD.HighScores
             _targetsSpecificScore = true;
             _targetOrdinal = _initialOrdinal;
             // With fewer than 10 scores the target is clamped to 0.
-            ConstratinTargetOrdinal();
+            ConstrainTargetOrdinal();
         }
 
         public void Update()
@@ -178,10 +178,10 @@ namespace FractureHD.HighScores
         private void ApplyDirectionToOrdinal(int appliedDirection)
         {
             _targetOrdinal += appliedDirection;
-            ConstratinTargetOrdinal();
+            ConstrainTargetOrdinal();
         }
 
-        private void ConstratinTargetOrdinal()
+        private void ConstrainTargetOrdinal()
         {
             // Keeps a full page of 10 in view. With 25 scores, the highest top ordinal is 15.
             if (_targetOrdinal > _scores.Count - 10)

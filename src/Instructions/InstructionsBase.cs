@@ -66,14 +66,14 @@ namespace FractureHD.Instructions
                
         protected Microsoft.Xna.Framework.Graphics.Texture2D Page1
         {
-            // Page1 and Page1Hightlight both return the highlight texture, so the plain page 1
+            // Page1 and Page1Highlight both return the highlight texture, so the plain page 1
             // image is never drawn here.
-            get { return TextureLibrary.InstructionsPage1Hightlight; }
+            get { return TextureLibrary.InstructionsPage1Highlight; }
         }
 
-        protected Microsoft.Xna.Framework.Graphics.Texture2D Page1Hightlight
+        protected Microsoft.Xna.Framework.Graphics.Texture2D Page1Highlight
         {
-            get { return TextureLibrary.InstructionsPage1Hightlight; }
+            get { return TextureLibrary.InstructionsPage1Highlight; }
         }
 
         protected InstructionsBase(GameSystem gameSystem, IGameScreen nextGameScreen, PlayerIndex[] players)
