@@ -50,7 +50,7 @@ namespace FractureHD
             // display, for one) asking for it leaves the device uncreated.
             _graphics.PreferMultiSampling = false;
 
-            _graphics.PreparingDeviceSettings += new EventHandler<PreparingDeviceSettingsEventArgs>(graphics_PreparingDeviceSettings);
+            _graphics.PreparingDeviceSettings += graphics_PreparingDeviceSettings;
         }
 
         protected void graphics_PreparingDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
@@ -228,14 +228,14 @@ namespace FractureHD
 
                 GraphicsDevice.BlendState = BlendState.AlphaBlend;
 
-                DepthStencilState dpst = new DepthStencilState();
-                dpst.CounterClockwiseStencilDepthBufferFail = new StencilOperation();
-                dpst.CounterClockwiseStencilFail = new StencilOperation();
-                dpst.CounterClockwiseStencilFunction = new CompareFunction();
-                dpst.CounterClockwiseStencilPass = new StencilOperation();
-                dpst.DepthBufferEnable = true;
-                dpst.DepthBufferFunction = CompareFunction.LessEqual;
-                dpst.DepthBufferWriteEnable = true;
+                DepthStencilState depthStencilState = new DepthStencilState();
+                depthStencilState.CounterClockwiseStencilDepthBufferFail = StencilOperation.Keep;
+                depthStencilState.CounterClockwiseStencilFail = StencilOperation.Keep;
+                depthStencilState.CounterClockwiseStencilFunction = CompareFunction.Always;
+                depthStencilState.CounterClockwiseStencilPass = StencilOperation.Keep;
+                depthStencilState.DepthBufferEnable = true;
+                depthStencilState.DepthBufferFunction = CompareFunction.LessEqual;
+                depthStencilState.DepthBufferWriteEnable = true;
                 // The default depth-stencil state is what actually gets applied, so the flow menu
                 // is depth tested.
                 GraphicsDevice.DepthStencilState = DepthStencilState.Default;

@@ -14,7 +14,7 @@ namespace FractureHD
         {
             // Subscribes to the static invite event; the handler replaces the current session with
             // the invited one.
-            NetworkSession.InviteAccepted += new EventHandler<InviteAcceptedEventArgs>(NetworkSession_InviteAccepted);
+            NetworkSession.InviteAccepted += NetworkSession_InviteAccepted;
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace FractureHD
         {
             try
             {
-                new Thread(new ThreadStart(GetStorageDeviceSynchronously)).Start();
+                new Thread(GetStorageDeviceSynchronously).Start();
             }
             catch (Exception)
             {

@@ -100,7 +100,7 @@ namespace FractureHD
                 return;
             // The thread is started and not kept, so callers must poll IsLoaded to know when the
             // non-essential textures are ready.
-            Thread textureThread = new Thread(new ThreadStart(TextureLibrary.LoadTextures));
+            Thread textureThread = new Thread(TextureLibrary.LoadTextures);
             textureThread.Start();
         }
         /// <summary>

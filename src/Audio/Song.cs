@@ -21,7 +21,7 @@ namespace FractureHD.Audio
         private Cue cue;
         private const float maxVolumePerFrame = 1f;
         private const float maxIntensityPerFrame = 2f;
-        public Single Volume { get; private set; }
+        public float Volume { get; private set; }
         private float volumeTarget = 100;
         private float Intensity = 100;
         private float TargetIntensity = 100;

@@ -22,7 +22,7 @@ namespace FractureHD.FlowMenu.InputControl
             // The stick has to be past 0.85 on X, which acts as a large dead zone so slight tilts
             // do not move through the menu.
             GamePadState pad1 = GamePad.GetState(PlayerIndex.One);
-            if (pad1.ThumbSticks.Left.X > .85f || GamePad.GetState(PlayerIndex.One).DPad.Right == ButtonState.Pressed)
+            if (pad1.ThumbSticks.Left.X > .85f || pad1.DPad.Right == ButtonState.Pressed)
             {
 
 
@@ -33,7 +33,7 @@ namespace FractureHD.FlowMenu.InputControl
 
 
             GamePadState pad2 = GamePad.GetState(PlayerIndex.Two);
-            if (pad2.ThumbSticks.Left.X > .85f || GamePad.GetState(PlayerIndex.Two).DPad.Right == ButtonState.Pressed)
+            if (pad2.ThumbSticks.Left.X > .85f || pad2.DPad.Right == ButtonState.Pressed)
             {
 
 
@@ -41,7 +41,7 @@ namespace FractureHD.FlowMenu.InputControl
             }
 
             GamePadState pad3 = GamePad.GetState(PlayerIndex.Three);
-            if (pad3.ThumbSticks.Left.X > .85f || GamePad.GetState(PlayerIndex.Three).DPad.Right == ButtonState.Pressed)
+            if (pad3.ThumbSticks.Left.X > .85f || pad3.DPad.Right == ButtonState.Pressed)
             {
 
 
@@ -50,7 +50,7 @@ namespace FractureHD.FlowMenu.InputControl
             }
 
             GamePadState pad4 = GamePad.GetState(PlayerIndex.Four);
-            if (pad4.ThumbSticks.Left.X > .85f || GamePad.GetState(PlayerIndex.Four).DPad.Right == ButtonState.Pressed)
+            if (pad4.ThumbSticks.Left.X > .85f || pad4.DPad.Right == ButtonState.Pressed)
             {
 
 
@@ -70,7 +70,7 @@ namespace FractureHD.FlowMenu.InputControl
         {
 
             GamePadState pad1 = GamePad.GetState(PlayerIndex.One);
-            if (pad1.ThumbSticks.Left.X < -.85f || GamePad.GetState(PlayerIndex.One).DPad.Left == ButtonState.Pressed)
+            if (pad1.ThumbSticks.Left.X < -.85f || pad1.DPad.Left == ButtonState.Pressed)
             {
 
 
@@ -81,7 +81,7 @@ namespace FractureHD.FlowMenu.InputControl
 
 
             GamePadState pad2 = GamePad.GetState(PlayerIndex.Two);
-            if (pad2.ThumbSticks.Left.X < -.85f || GamePad.GetState(PlayerIndex.Two).DPad.Left == ButtonState.Pressed)
+            if (pad2.ThumbSticks.Left.X < -.85f || pad2.DPad.Left == ButtonState.Pressed)
             {
 
 
@@ -89,7 +89,7 @@ namespace FractureHD.FlowMenu.InputControl
             }
 
             GamePadState pad3 = GamePad.GetState(PlayerIndex.Three);
-            if (pad3.ThumbSticks.Left.X < -.85f || GamePad.GetState(PlayerIndex.Three).DPad.Left == ButtonState.Pressed)
+            if (pad3.ThumbSticks.Left.X < -.85f || pad3.DPad.Left == ButtonState.Pressed)
             {
 
 
@@ -98,7 +98,7 @@ namespace FractureHD.FlowMenu.InputControl
             }
 
             GamePadState pad4 = GamePad.GetState(PlayerIndex.Four);
-            if (pad4.ThumbSticks.Left.X < -.85f || GamePad.GetState(PlayerIndex.Four).DPad.Left == ButtonState.Pressed)
+            if (pad4.ThumbSticks.Left.X < -.85f || pad4.DPad.Left == ButtonState.Pressed)
             {
 
 
